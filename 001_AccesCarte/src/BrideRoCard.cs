@@ -29,7 +29,7 @@ namespace AccesCarte
         /// </summary>
         public bool WaitForRetryUpdate;
 
-        private Type? _lastCardType = null;
+        private System.Type? _lastCardType = null;
         private byte[]? _lastSerialNumber = null;
 
         public byte[]? KeyA;
@@ -331,7 +331,7 @@ namespace AccesCarte
                     {
                         // 0 from AppendApplicationSector means no sector was added.
                         result = MifareMADCardExtension.AppendApplicationSector(card,
-                                                    0x4F00,
+                                                    0x4F01,
                                                     trailler,
                                                     6,
                                                     MifareKey.KeyB1,
