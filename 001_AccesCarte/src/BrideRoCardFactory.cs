@@ -58,7 +58,7 @@ namespace AccesCarte
                 ICardSerialNumber cardSerialNumber = card as ICardSerialNumber;
                 if (cardSerialNumber != null)
                     SerialNumber = cardSerialNumber.SerialNumber;
-                Type = card is IMifareCard ? SerialNumberCardFactory.CardType.Mifare : null;
+                Type = card is IMifareCard ? SerialNumberCardFactory.CardType.MifareClassic : null;
 
                 CancelEventArgs args = new CancelEventArgs(false);
                 OnPersonalizeCard(this, args);
