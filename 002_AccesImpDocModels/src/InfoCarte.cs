@@ -34,7 +34,7 @@ namespace AccesImpDoc.Models
                 { "SousCategorie", SousCategorie },
                 { "CodeForfait", CodeForfait },
                 { "LibelleForfait", LibelleForfait },
-                { "LibelleImpressionForfait", LibelleForfait },
+                { "LibelleImpressionForfait", LibelleImpressionForfait },
                 { "Champ1", DateTime.TryParse(Champ1, out DateTime date1) ? date1 : Champ1 },
                 { "Champ2", DateTime.TryParse(Champ2, out DateTime date2) ? date2 : Champ2 },
                 { "Stand", Stand },
