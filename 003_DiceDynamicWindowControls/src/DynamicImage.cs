@@ -10,6 +10,7 @@ using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Xml.Linq;
 using AnimatedImage.Wpf;
+using Dice.DynamicWindow.Data;
 using MediaImage = System.Windows.Controls.Image;
 
 namespace Dice.DynamicWindow.Controls

@@ -369,7 +369,7 @@ namespace Dice.DynamicWindow.Controls
 
       public IConfigControl FindConfigControl(string name)
       {
-         return configControls?.FirstOrDefault(f => f?.Name == name);
+         return configControls?.FirstOrDefault(f => (f as System.Windows.FrameworkElement)?.Name == name);
       }
 
       protected void LabelContent(string name, object obj)
