@@ -10,11 +10,14 @@ public class InMemoryMifareCard : IMifareMADCard, ICardSerialNumber
     private readonly byte[][] _blocks = new byte[SectorCount * 3][];
     private readonly Trailler[] _traillers = new Trailler[SectorCount];
     private readonly Dictionary<byte, byte[]> _keys = [];
+    private readonly Action? _disconnected;
     private int _authenticatedSector = -1;
 
-    public InMemoryMifareCard(byte[] serialNumber)
+    /// <param name="disconnected">Told when the card is disconnected, as a reader is when it is taken away.</param>
+    public InMemoryMifareCard(byte[] serialNumber, Action? disconnected = null)
     {
         SerialNumber = serialNumber;
+        _disconnected = disconnected;
         for (int sector = 0; sector < SectorCount; sector++)
         {
             _traillers[sector] = TransportKeys.TransportTrailler;
@@ -33,13 +36,10 @@ public class InMemoryMifareCard : IMifareMADCard, ICardSerialNumber
     public byte? AltTransportKeyNumber { get; set; }
     public byte? UpdateMadKeyNumber { get; set; }
 
-    /// <summary>Set once the card is disconnected.</summary>
-    public bool Disconnected { get; private set; }
-
     public void Disconnect()
     {
         _authenticatedSector = -1;
-        Disconnected = true;
+        _disconnected?.Invoke();
     }
 
     public void LoadKey(byte keyNumber, byte[] key) => _keys[keyNumber] = [.. key];
