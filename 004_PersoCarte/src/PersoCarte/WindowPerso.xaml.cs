@@ -8,8 +8,8 @@ using Dice.Card.PcSc;
 using Dice.DynamicWindow.Controls;
 using PersoCarte.Controls;
 using PersoCarte.Data;
-using PersoCarte.Models;
-using PersoCarte.Models.ProductionCarte;
+using PersoCarte.Services;
+using Models.ProductionCarte;
 using Serilog;
 using System;
 using System.Collections.Generic;
@@ -352,7 +352,7 @@ namespace PersoCarte
 										// In recycling and pre-personalization modes the device is
 										// kept across passes. It is rebuilt only after a failed or
 										// thrown production.
-										cardManufacture ??= GetCardManufacture(TypeCarte.BrideRoV2);
+										cardManufacture ??= GetCardManufacture(TypeCarte.Mifare1K);
 										if ((cardManufacture != null) && (!Recyclage(cardManufacture, informations.Congres)))
 										{
 											cardManufacture.Close();
@@ -373,7 +373,7 @@ namespace PersoCarte
 								case ModePersoCarte.PrePerso:
 									try
 									{
-										cardManufacture ??= GetCardManufacture(TypeCarte.BrideRoV2);
+										cardManufacture ??= GetCardManufacture(TypeCarte.Mifare1K);
 										if ((cardManufacture != null) && (!PrePerso(cardManufacture, informations.Congres, service)))
 										{
 											cardManufacture.Close();
@@ -504,7 +504,7 @@ namespace PersoCarte
 			_typeCarteAFabriquer = typeCarteAFabriquer;
 			switch (typeCarteAFabriquer)
 			{
-				case TypeCarte.BrideRoV2:
+				case TypeCarte.Mifare1K:
 					if (string.IsNullOrWhiteSpace(App.Settings.ReaderName))
 					{
 						throw new Exception("Pas de lecteur défini !");
@@ -516,7 +516,7 @@ namespace PersoCarte
 					((BrideRoCardFactory)cardFactory).OnPersonalizeCard += CardManufacture_OnPersonalizeCard;
 					break;
 
-				case TypeCarte.MifareUltralight:
+				case TypeCarte.MifareUltraLight:
 					if (string.IsNullOrWhiteSpace(App.Settings.ReaderName))
 					{
 						throw new Exception("Pas de lecteur défini !");
@@ -528,8 +528,8 @@ namespace PersoCarte
 					break;
 			}
 
-			// Without a printer name only a reader is used. Card types other than BrideRoV2 and
-			// MifareUltralight get no reader, so that case throws.
+			// Without a printer name only a reader is used. Card types other than Mifare1K and
+			// MifareUltraLight get no reader, so that case throws.
 			if (string.IsNullOrWhiteSpace(App.Settings.EvolisPrinterName))
 			{
 				if (cardReader == null)
@@ -796,7 +796,7 @@ namespace PersoCarte
 					_log.Debug("Nb carte: {Count}", count);
 					try
 					{
-						result = DataMapper.ToData(serviceClient.NextCard(App.Settings.TermId, service.Id));
+						result = serviceClient.NextCard(App.Settings.TermId, service.Id);
 					}
 					catch (Exception exception)
 					{
@@ -833,9 +833,9 @@ namespace PersoCarte
 					{
 						brideRoCardFactory.Personalize = true;
 						brideRoCardFactory.Data = infoCarte.Data;
-						if (infoCarte.TypeCarteCategorie == TypeCarte.BrideRoV2)
+						if (infoCarte.TypeCarteCategorie == TypeCarte.Mifare1K)
 						{
-							// The Mifare keys are required only when the card type is BrideRoV2.
+							// The Mifare keys are required only when the card type is Mifare1K.
 							if ((informations.Congres.KeyA == null) || (informations.Congres.PublicKeyB == null) || (informations.Congres.PrivateKeyB == null))
 							{
 								throw new Exception("Clé mifare absente !");
@@ -919,13 +919,13 @@ namespace PersoCarte
 						Runing();
 						if (cardValidator is BrideRoCardFactory brideRoCardFactory)
 						{
-							TypeCarte type = TypeCarte.Unknown;
-							// Only MifareClassic maps to BrideRoV2. Any other chip is reported as
-							// Unknown.
+							TypeCarte type = TypeCarte.NonSupporte;
+							// Only MifareClassic maps to Mifare1K. Any other chip is reported as
+							// NonSupporte.
 							switch (brideRoCardFactory.Type.Value)
 							{
 								case SerialNumberCardFactory.CardType.MifareClassic:
-									type = TypeCarte.BrideRoV2;
+									type = TypeCarte.Mifare1K;
 									break;
 							}
 							string serial = string.Join("", brideRoCardFactory.SerialNumber?.Select(s => s.ToString("X2")) ?? []);
@@ -935,7 +935,7 @@ namespace PersoCarte
 								// A rejected registration suspends the station. The card is
 								// already produced, so the message asks the operator to check its
 								// serial.
-								if (!serviceClient.ProductionOk(congressisteId, service.Id, DataMapper.ToRemoteApi(type), serial))
+								if (!serviceClient.ProductionOk(congressisteId, service.Id, type, serial))
 								{
 									_log.Error("Erreur ProductionOK");
 									ShowErreur(ErreurToShow.MessageErreur, "Erreur enregistrement congressiste !\nVeuillez vérifier le bon enregistrement du numéro de carte " + serial);
@@ -946,18 +946,18 @@ namespace PersoCarte
 						else
 						if (cardValidator is SerialNumberCardFactory serialNumberCardFactory)
 						{
-							TypeCarte type = TypeCarte.Unknown;
+							TypeCarte type = TypeCarte.NonSupporte;
 							switch (serialNumberCardFactory.Type.Value)
 							{
 								case SerialNumberCardFactory.CardType.MifareUltralight:
-									type = TypeCarte.MifareUltralight;
+									type = TypeCarte.MifareUltraLight;
 									break;
 							}
 							string serial = string.Join("", serialNumberCardFactory.SerialNumber.Select(s => s.ToString("X2")));
 							_log.Information("Lot/Salle : {Type} {Serial}", serialNumberCardFactory.Type, serial);
 							using (ProductionCarteService serviceClient = new ProductionCarteService())
 							{
-								if (!serviceClient.ProductionOk(congressisteId, service.Id, DataMapper.ToRemoteApi(type), serial))
+								if (!serviceClient.ProductionOk(congressisteId, service.Id, type, serial))
 								{
 									_log.Error("Erreur ProductionOK");
 									ShowErreur(ErreurToShow.MessageErreur, "Erreur enregistrement congressiste !\nVeuillez vérifier le bon enregistrement du numéro de carte " + serial);
@@ -966,12 +966,12 @@ namespace PersoCarte
 							}
 						}
 						else
-						if (infoCarte.TypeCarteCategorie == TypeCarte.QrCode)
+						if (infoCarte.TypeCarteCategorie == TypeCarte.CodeABarresAvecDroits)
 						{
-							_log.Information("Lot/Salle : {Type} {Serial}", TypeCarte.QrCode, infoCarte.Barcode);
+							_log.Information("Lot/Salle : {Type} {Serial}", TypeCarte.CodeABarresAvecDroits, infoCarte.Barcode);
 							using (ProductionCarteService serviceClient = new ProductionCarteService())
 							{
-								if (!serviceClient.ProductionOk(congressisteId, service.Id, TypeCarte.QrCode, infoCarte.Barcode))
+								if (!serviceClient.ProductionOk(congressisteId, service.Id, TypeCarte.CodeABarresAvecDroits, infoCarte.Barcode))
 								{
 									_log.Error("Erreur ProductionOK");
 									ShowErreur(ErreurToShow.MessageErreur, "Erreur enregistrement congressiste !\nVeuillez vérifier le bon enregistrement du numéro de carte " + infoCarte.Barcode);
@@ -981,10 +981,10 @@ namespace PersoCarte
 						}
 						else
 						{
-							_log.Information("Lot/Salle : {Type} {Matricule}", TypeCarte.NotSet, infoCarte.Data.Matricule);
+							_log.Information("Lot/Salle : {Type} {Matricule}", TypeCarte.NonSupporte, infoCarte.Data.Matricule);
 							using (ProductionCarteService serviceClient = new ProductionCarteService())
 							{
-								if (!serviceClient.ProductionOk(congressisteId, service.Id, TypeCarte.NotSet, infoCarte.Data.Matricule))
+								if (!serviceClient.ProductionOk(congressisteId, service.Id, TypeCarte.NonSupporte, infoCarte.Data.Matricule))
 								{
 									_log.Error("Erreur ProductionOK");
 									ShowErreur(ErreurToShow.MessageErreur, "Erreur enregistrement congressiste !\nVeuillez vérifier le bon enregistrement du numéro de carte " + infoCarte.Data.Matricule);
@@ -1022,15 +1022,15 @@ namespace PersoCarte
 			}
 			if (sender is BrideRoCardFactory cardValidator)
 			{
-				TypeCarte type = TypeCarte.Unknown;
+				TypeCarte type = TypeCarte.NonSupporte;
 				switch (cardValidator.Type.Value)
 				{
 					case SerialNumberCardFactory.CardType.MifareClassic:
-						type = TypeCarte.BrideRoV2;
+						type = TypeCarte.Mifare1K;
 						break;
 				}
 				// Cancels when the inserted chip does not match the type given to
-				// GetCardManufacture. Only MifareClassic counts as BrideRoV2.
+				// GetCardManufacture. Only MifareClassic counts as Mifare1K.
 				args.Cancel = type != _typeCarteAFabriquer;
 				if (args.Cancel)
 				{
@@ -1046,14 +1046,14 @@ namespace PersoCarte
 		{
 			if (sender is BrideRoCardFactory cardValidator)
 			{
-				// Any chip other than MifareClassic is reported as MifareUltralight.
+				// Any chip other than MifareClassic is reported as MifareUltraLight.
 				TypeCarte type = cardValidator.Type.Value == SerialNumberCardFactory.CardType.MifareClassic 
-					? TypeCarte.BrideRoV2 
-					: TypeCarte.MifareUltralight ;
+					? TypeCarte.Mifare1K 
+					: TypeCarte.MifareUltraLight ;
 				string serial = string.Join("", cardValidator.SerialNumber?.Select(s => s.ToString("X2")) ?? []);
 				ProductionCarteService serviceClient = new ProductionCarteService();
 				// Recycling goes ahead only when the server accepts the card.
-				args.Cancel = ! serviceClient.RecyclageCarte(DataMapper.ToRemoteApi(type), serial);
+				args.Cancel = ! serviceClient.RecyclageCarte(type, serial);
 			}
 		}
 
@@ -1116,7 +1116,7 @@ namespace PersoCarte
 					_log.Debug("Nb document à imprimer : {Count}", countDoc);
 					try
 					{
-						result = DataMapper.ToData(serviceClient.NextDoc(App.Settings.TermId, service.Id));
+						result = serviceClient.NextDoc(App.Settings.TermId, service.Id);
 					}
 					catch (Exception exception)
 					{

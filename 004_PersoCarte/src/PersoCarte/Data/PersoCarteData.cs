@@ -1,7 +1,8 @@
 using AccesCommon;
 using AccesCommon.Models;
 using Dice.DynamicWindow.Data;
-using PersoCarte.Models.ProductionCarte;
+using Models.ProductionCarte;
+using PersoCarte.Services;
 using Serilog;
 using System.Diagnostics;
 using System.IO;
