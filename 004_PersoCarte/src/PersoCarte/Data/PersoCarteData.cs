@@ -222,6 +222,8 @@ internal class PersoCarteData : IDisposable
         // running reload to finish.
         if (!String.IsNullOrEmpty(App.Settings.AdresseServeur) && Semaphore.Wait(TimeSpan.FromSeconds(20)))
         {
+            // Released before the sync: the reload that ends it takes the semaphore itself.
+            Semaphore.Release();
             try
             {
                 MiseAJourGlobal();
@@ -234,7 +236,6 @@ internal class PersoCarteData : IDisposable
             finally
             {
                 _client = null;
-                Semaphore.Release();
             }
         }
         // Rearmed even when the pass was skipped. The 60 s are counted from the end of the
