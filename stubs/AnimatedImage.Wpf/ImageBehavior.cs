@@ -13,10 +13,14 @@ namespace AnimatedImage.Wpf;
 public static class ImageBehavior
 {
     private static readonly DependencyProperty AnimatedSourceProperty = DependencyProperty.RegisterAttached(
-        "AnimatedSource", typeof(ImageSource), typeof(ImageBehavior), new PropertyMetadata(null, OnChanged));
+        "AnimatedSource", typeof(ImageSource), typeof(ImageBehavior), new PropertyMetadata(null, OnSourceChanged));
 
     private static readonly DependencyProperty RepeatBehaviorProperty = DependencyProperty.RegisterAttached(
-        "RepeatBehavior", typeof(RepeatBehavior), typeof(ImageBehavior), new PropertyMetadata(new RepeatBehavior(1), OnChanged));
+        "RepeatBehavior", typeof(RepeatBehavior), typeof(ImageBehavior), new PropertyMetadata(new RepeatBehavior(1), OnRepeatBehaviorChanged));
+
+    /// <summary>The frames of the animated source, built once when it is set.</summary>
+    private static readonly DependencyProperty AnimationProperty = DependencyProperty.RegisterAttached(
+        "Animation", typeof(ObjectAnimationUsingKeyFrames), typeof(ImageBehavior));
 
     public static ImageSource? GetAnimatedSource(Image image) => (ImageSource?)image.GetValue(AnimatedSourceProperty);
 
@@ -25,13 +29,14 @@ public static class ImageBehavior
     public static void SetRepeatBehavior(Image image, RepeatBehavior value) => image.SetValue(RepeatBehaviorProperty, value);
 
     /// <summary>Stops what the image was playing, then plays its animated source, if it has one.</summary>
-    private static void OnChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+    private static void OnSourceChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
     {
         if (target is not Image image)
         {
             return;
         }
         image.BeginAnimation(Image.SourceProperty, null);
+        image.ClearValue(AnimationProperty);
 
         ImageSource? source = GetAnimatedSource(image);
         BitmapDecoder? decoder = Decoder(source);
@@ -45,7 +50,7 @@ public static class ImageBehavior
             return;
         }
 
-        ObjectAnimationUsingKeyFrames animation = new() { RepeatBehavior = (RepeatBehavior)image.GetValue(RepeatBehaviorProperty) };
+        ObjectAnimationUsingKeyFrames animation = new();
         TimeSpan time = TimeSpan.Zero;
         foreach (BitmapSource frame in Compose(decoder))
         {
@@ -53,8 +58,28 @@ public static class ImageBehavior
             time += Delay(decoder.Frames[animation.KeyFrames.Count - 1]);
         }
         animation.Duration = time;
-        animation.Freeze();
-        image.BeginAnimation(Image.SourceProperty, animation);
+        image.SetValue(AnimationProperty, animation);
+        Play(image);
+    }
+
+    private static void OnRepeatBehaviorChanged(DependencyObject target, DependencyPropertyChangedEventArgs e)
+    {
+        if (target is Image image)
+        {
+            Play(image);
+        }
+    }
+
+    /// <summary>Plays the frames already built, from the first, repeating as RepeatBehavior says.</summary>
+    private static void Play(Image image)
+    {
+        if (image.GetValue(AnimationProperty) is ObjectAnimationUsingKeyFrames frames)
+        {
+            ObjectAnimationUsingKeyFrames animation = frames.Clone();
+            animation.RepeatBehavior = (RepeatBehavior)image.GetValue(RepeatBehaviorProperty);
+            animation.Freeze();
+            image.BeginAnimation(Image.SourceProperty, animation);
+        }
     }
 
     /// <summary>The decoder of a source read from a stream, a file or a decoded frame; null for any other.</summary>
