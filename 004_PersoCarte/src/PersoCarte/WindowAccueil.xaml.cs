@@ -15,6 +15,8 @@ public partial class WindowAccueil : CustomWindow
 
     private readonly WindowPerso _perso;
     private readonly DispatcherTimer _timerAttente = new() { Interval = TimeSpan.FromSeconds(1) };
+    /// <summary>Id of the service whose aspect this window last had loaded; null for no service.</summary>
+    private Guid? _serviceCharge;
     private bool _forceClose;
 
     public WindowAccueil()
@@ -22,10 +24,16 @@ public partial class WindowAccueil : CustomWindow
         Current = this;
         InitializeComponent();
         _perso = new WindowPerso();
-        // WindowPerso's worker stops itself when the service changes; this starts it again for the
-        // new service.
+        // WindowPerso's worker stops itself when the service changes; this loads the new service's
+        // aspect (or unloads it when no service is current), then starts the worker again.
         _timerAttente.Tick += (sender, e) =>
         {
+            Guid? serviceId = PersoCarteData.Current.Service?.Id;
+            if (serviceId != _serviceCharge)
+            {
+                _serviceCharge = serviceId;
+                PersoCarteData.Current.RecharcheConfig();
+            }
             if (PersoCarteData.Current.Service != null && !_perso.AttenteActive)
             {
                 _perso.StartAttente();
