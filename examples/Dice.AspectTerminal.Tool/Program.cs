@@ -23,6 +23,9 @@ public static class Program
         Dice.DynamicWindow.Controls.DynamicWindow.IsModeDesign = true;
         DesignWindow window = new(new DynamicAspectData(), args[1]);
         window.Aspect.Load(Path.GetFullPath(args[0]));
+        // The aspect's size is known once it is loaded.
+        window.Width = (double)window.Aspect.Width;
+        window.Height = (double)window.Aspect.Height;
         window.Closed += (sender, e) => window.Aspect.Save(args[0]);
         return new Application().Run(window);
     }
@@ -35,8 +38,6 @@ public class DesignWindow : Dice.DynamicWindow.Controls.DynamicWindow
     {
         Aspect = aspect;
         Title = $"{name} (mode design)";
-        Width = (double)aspect.Width;
-        Height = (double)aspect.Height;
         DynamicGrid grid = new() { Name = name };
         Content = grid;
         aspect.AddGrid(grid);

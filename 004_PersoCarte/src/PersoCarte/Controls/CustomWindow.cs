@@ -28,6 +28,13 @@ public class CustomWindow : DynamicWindow
 
     public override DynamicAspectData Aspect { get; protected set; }
 
+    /// <summary>The window takes the terminal screen's size, the space of the aspect's absolute positions.</summary>
+    protected override void OnConfigDataLoaded(DynamicGrid grid)
+    {
+        Width = (double)Aspect.Width;
+        Height = (double)Aspect.Height;
+    }
+
     protected override object MajTextesDelegate(object args)
     {
         return null;
