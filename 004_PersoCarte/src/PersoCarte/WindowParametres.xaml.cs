@@ -582,7 +582,6 @@ namespace PersoCarte
             }
 
             _cts?.Cancel();
-            _task?.Wait();
             _task = null;
         }
 
