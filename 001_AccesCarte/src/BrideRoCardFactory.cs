@@ -317,11 +317,11 @@ namespace AccesCarte
 
                     card.UpdateMadKeyNumber = 6;
 
-                    // Covers sectors 0 to 15, one at a time.
+                    // Covers sectors 0 to 15, one at a time; a sector that cannot be cleared fails
+                    // the whole clear.
+                    bRes = true;
                     for (byte i = 0; i < 16; ++i)
                         bRes &= ClearSector(card, i);
-
-                    bRes = true;
                 }
             }
             catch (Exception exc)

@@ -101,6 +101,21 @@ public class BadgeRulesTests
     }
 
     [Fact]
+    public void ClearFailsWhenASectorCannotBeOpened()
+    {
+        InMemoryMifareCard card = Badge.Personalised();
+        card.LoadKey(0, TransportKeys.KeyA);
+        Assert.True(card.Authenticate(15, 0, MifareKey.KeyA));
+        byte[] foreign = [0xF0, 0xE1, 0xD2, 0xC3, 0xB4, 0xA5];
+        Assert.True(card.UpdateTrailler(15, new Trailler { ACT = 6, KeyA = foreign, KeyB = foreign }));
+        BrideRoCardFactory clearer = Badge.Factory();
+        clearer.Personalize = false;
+        clearer.Clear = true;
+
+        Assert.False(Badge.Produce(clearer, card));
+    }
+
+    [Fact]
     public void CancellingOnPersonalizeCardLeavesTheBadgeBlank()
     {
         InMemoryMifareCard card = Badge.Blank();
