@@ -55,8 +55,7 @@ namespace AccesCarte
         /// </summary>
         public bool[] EtatObjets { get; set; }
         /// <summary>
-        /// Compared regardless of order in Equals, but hashed in list order, so equal instances
-        /// with differently ordered services can hash differently.
+        /// Compared and hashed regardless of order.
         /// </summary>
         public List<int> ServiceAutorises = new List<int>();
         public DateTime? DateHeureDerniereConsommationRestaurant { get; set; }
@@ -97,7 +96,7 @@ namespace AccesCarte
             // Equals would throw on null.
             if (ServiceAutorises != null)
             {
-                ServiceAutorises.ForEach(f => hc = hc * 23 + f.GetHashCode());
+                ServiceAutorises.OrderBy(o => o).ToList().ForEach(f => hc = hc * 23 + f.GetHashCode());
             }
             else
             {

@@ -39,6 +39,16 @@ public class BadgeRulesTests
         Assert.StartsWith(message, error.Message);
     }
 
+    [Fact]
+    public void EqualBadgeDataHashAlikeWhateverTheOrderOfTheServices()
+    {
+        BrideRoCardData reordered = Badge.Data();
+        reordered.ServiceAutorises.Reverse();
+
+        Assert.Equal(Badge.Data(), reordered);
+        Assert.Equal(Badge.Data().GetHashCode(), reordered.GetHashCode());
+    }
+
     private static List<byte> MealBlock(int minute, bool testFlag, bool damaged = false)
     {
         BrideRoCardData data = Badge.Data();
