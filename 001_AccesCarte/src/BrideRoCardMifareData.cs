@@ -56,39 +56,18 @@ public class BrideRoCardMifareData
             throw new ArgumentOutOfRangeException("data.ServiceAutorises", "Trop de services (max 576) ou N° bits de service > 575 !");    
         }
 
-        // EncodePartial reads EtatObjets.Length with no null check, so a null EtatObjets throws
-        // here.
         BrideRoCardMifareData res = EncodePartial(data);
 
+        // Decode reads the holder items by position, so a missing field is written empty and the
+        // ones after it keep their place; only the stand, last, is left out when missing.
         res.CardHolderInformation = new CardHolderInformation();
-        if (data.Titre != null)
-        {
-            res.CardHolderInformation.Add(Type.Name, data.Titre);
-        }
-        if (data.Nom != null)
-        {
-            res.CardHolderInformation.Add(Type.Name, data.Nom);
-        }
-        if (data.Prenom != null)
-        {
-            res.CardHolderInformation.Add(Type.Name, data.Prenom);
-        }
-        if (data.Societe != null)
-        {
-            res.CardHolderInformation.Add(Type.Name, data.Societe);
-        }
-        if (data.Ville != null)
-        {
-            res.CardHolderInformation.Add(Type.Name, data.Ville);
-        }
-        if (data.Pays != null)
-        {
-            res.CardHolderInformation.Add(Type.Name, data.Pays);
-        }
-        if (data.Langue != null)
-        {
-            res.CardHolderInformation.Add(Type.Name, data.Langue);
-        }
+        res.CardHolderInformation.Add(Type.Name, data.Titre ?? string.Empty);
+        res.CardHolderInformation.Add(Type.Name, data.Nom ?? string.Empty);
+        res.CardHolderInformation.Add(Type.Name, data.Prenom ?? string.Empty);
+        res.CardHolderInformation.Add(Type.Name, data.Societe ?? string.Empty);
+        res.CardHolderInformation.Add(Type.Name, data.Ville ?? string.Empty);
+        res.CardHolderInformation.Add(Type.Name, data.Pays ?? string.Empty);
+        res.CardHolderInformation.Add(Type.Name, data.Langue ?? string.Empty);
         if (data.StandExposant != null)
         {
             res.CardHolderInformation.Add(Type.Name, data.StandExposant);
@@ -176,8 +155,9 @@ public class BrideRoCardMifareData
         };
 
         res.Sector4F10[0] = 0;
-        // Bit i of byte 0 stores object state i, which is why at most 8 states are accepted.
-        for (int etatObjetIndex = 0; etatObjetIndex < data.EtatObjets.Length; etatObjetIndex++)
+        // Bit i of byte 0 stores object state i, which is why at most 8 states are accepted; no
+        // states leave the byte at 0.
+        for (int etatObjetIndex = 0; etatObjetIndex < (data.EtatObjets?.Length ?? 0); etatObjetIndex++)
         {
             if (data.EtatObjets[etatObjetIndex])
             {
@@ -190,12 +170,17 @@ public class BrideRoCardMifareData
 
             // The last restaurant use is packed as minute (6 bits), hour (5 bits split over bytes
             // 1 and 2), day (5 bits), month (4 bits) and year offset from 2010 (6 bits split over
-            // bytes 3 and 4), followed by the 4-bit counter in bits 2 to 5 of byte 4.
+            // bytes 3 and 4), followed by the 4-bit counter in bits 2 to 5 of byte 4, which holds the
+            // counter without a date too.
             res.Sector4F10[1] = (byte)((data.DateHeureDerniereConsommationRestaurant.Value.Minute & 0x3f) | ((data.DateHeureDerniereConsommationRestaurant.Value.Hour & 0x03) << 6));
             res.Sector4F10[2] = (byte)(((data.DateHeureDerniereConsommationRestaurant.Value.Hour >> 2) & 0x07) | ((data.DateHeureDerniereConsommationRestaurant.Value.Day & 0x1F) << 3));
             res.Sector4F10[3] = (byte)(((data.DateHeureDerniereConsommationRestaurant.Value.Month & 0x0F)) | ((data.DateHeureDerniereConsommationRestaurant.Value.Year - 2010 & 0x0F) << 4));
             res.Sector4F10[4] = (byte)(((((data.DateHeureDerniereConsommationRestaurant.Value.Year - 2010) >> 4) & 0x03)) | (data.CompteurConsomation << 2));
 
+        }
+        else
+        {
+            res.Sector4F10[4] = (byte)(data.CompteurConsomation << 2);
         }
 
 

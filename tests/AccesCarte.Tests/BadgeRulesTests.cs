@@ -40,6 +40,22 @@ public class BadgeRulesTests
     }
 
     [Fact]
+    public void EncodeKeepsTheHolderItemsInPlaceWhenAFieldOrTheObjectStatesAreMissing()
+    {
+        BrideRoCardData data = Badge.Data();
+        data.Titre = null;
+        data.Societe = null;
+        data.EtatObjets = null;
+
+        BrideRoCardData decoded = BrideRoCardMifareData.Decode(BrideRoCardMifareData.Encode(data).AppletString, false);
+
+        Assert.Equal("Lefèvre", decoded.Nom);
+        Assert.Equal("Lyon", decoded.Ville);
+        Assert.Equal("B12", decoded.StandExposant);
+        Assert.All(decoded.EtatObjets, Assert.False);
+    }
+
+    [Fact]
     public void EqualBadgeDataHashAlikeWhateverTheOrderOfTheServices()
     {
         BrideRoCardData reordered = Badge.Data();
