@@ -114,7 +114,7 @@ public class DynamicAspectData
                                                     StringComparison.CurrentCultureIgnoreCase));
                                             if (imageXMLElement != null)
                                             {
-                                                var image = System.Drawing.Image.FromFile(fileInfo.FullName);
+                                                using var image = System.Drawing.Image.FromFile(fileInfo.FullName);
 
                                                 var s = new MemoryStream();
                                                 // Animated="true" re-encodes as GIF so the frames
@@ -125,7 +125,7 @@ public class DynamicAspectData
                                                 else
                                                     image.Save(s, System.Drawing.Imaging.ImageFormat.Png);
 
-                                                imageXMLElement.Value = Convert.ToBase64String(s.GetBuffer());
+                                                imageXMLElement.Value = Convert.ToBase64String(s.ToArray());
                                                 // The element now holds the re-encoded picture as
                                                 // Base64 text, so any earlier imageExt hint is
                                                 // removed.
@@ -155,11 +155,12 @@ public class DynamicAspectData
                         // Runs after all embedding, so grids see the pictures and sounds already
                         // inlined.
                         LoadConfig();
+                        result = true;
                     }
             }
             catch (Exception ex)
             {
-                _log.Error("Load", ex);
+                _log.Error(ex, "Load");
             }
             finally
             {
@@ -190,11 +191,12 @@ public class DynamicAspectData
                 {
                     Xml = XDocument.Parse(text);
                     LoadConfig();
+                    result = true;
                 }
             }
             catch (Exception ex)
             {
-                _log.Error("Parse", ex);
+                _log.Error(ex, "Parse");
             }
             finally
             {
@@ -249,7 +251,7 @@ public class DynamicAspectData
         }
         catch (Exception ex)
         {
-            _log.Error("UnloadConfig", ex);
+            _log.Error(ex, "UnloadConfig");
         }
 
 
