@@ -5,6 +5,7 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Xml.Linq;
+using System.Globalization;
 using Dice.DynamicWindow.Controls.Config;
 using Dice.DynamicWindow.Data;
 using Serilog;
@@ -79,10 +80,10 @@ public class DynamicButton : Button, IConfigControl
                             new XAttribute("Name", Name),
                           Mandatory ? new XAttribute("Mandatory", Mandatory ) : null,
                             Opacity != 1 ? new XAttribute("Visible", false) : null,
-                            new XAttribute("Left", Margin.Left.ToString()),
-                            new XAttribute("Top", Margin.Top.ToString()),
-                            new XAttribute("Width", Width.ToString()),
-                            new XAttribute("Height", Height.ToString()),
+                            new XAttribute("Left", Margin.Left.ToString(CultureInfo.InvariantCulture)),
+                            new XAttribute("Top", Margin.Top.ToString(CultureInfo.InvariantCulture)),
+                            new XAttribute("Width", Width.ToString(CultureInfo.InvariantCulture)),
+                            new XAttribute("Height", Height.ToString(CultureInfo.InvariantCulture)),
                             Opacity == 1 && !string.IsNullOrEmpty(imageBase64)? new XText(imageBase64) : null);
                 }
 
@@ -135,12 +136,12 @@ public class DynamicButton : Button, IConfigControl
         // Top-left alignment makes the margin act as an absolute position inside the panel.
         HorizontalAlignment = HorizontalAlignment.Left;
         VerticalAlignment = VerticalAlignment.Top;
-        var left = double.Parse(configButton?.Attribute("Left")?.Value ?? "0");
-        var top = double.Parse(configButton?.Attribute("Top")?.Value ?? "0");
+        var left = double.Parse(configButton?.Attribute("Left")?.Value ?? "0", CultureInfo.InvariantCulture);
+        var top = double.Parse(configButton?.Attribute("Top")?.Value ?? "0", CultureInfo.InvariantCulture);
         Margin = new Thickness(left, top, 0, 0);
         // A missing Width or Height gives 0, which leaves the button without size.
-        Width = double.Parse(configButton?.Attribute("Width")?.Value ?? "0");
-        Height = double.Parse(configButton?.Attribute("Height")?.Value ?? "0");
+        Width = double.Parse(configButton?.Attribute("Width")?.Value ?? "0", CultureInfo.InvariantCulture);
+        Height = double.Parse(configButton?.Attribute("Height")?.Value ?? "0", CultureInfo.InvariantCulture);
     }
 
     public void ShowConfig()
@@ -198,11 +199,11 @@ public class DynamicButton : Button, IConfigControl
     {
         if (!string.IsNullOrEmpty(filename) && System.IO.File.Exists(filename))
         {
-            var image = System.Drawing.Image.FromFile(filename);
+            using var image = System.Drawing.Image.FromFile(filename);
 
             var s = new MemoryStream();
             image.Save(s, System.Drawing.Imaging.ImageFormat.Png);
-            imageBase64 = Convert.ToBase64String(s.GetBuffer());
+            imageBase64 = Convert.ToBase64String(s.ToArray());
             SetBase64Image(imageBase64);
         }
         else
@@ -241,12 +242,13 @@ public class DynamicButton : Button, IConfigControl
         var MS = new MemoryStream();
         MS.Write(image, 0, image.Length);
         MS.Position = 0;
-        var btImage = System.Drawing.Image.FromStream(MS);
+        using var btImage = System.Drawing.Image.FromStream(MS);
 
         // Re-encoding as PNG gives WPF one format to decode, whatever format the input bytes were
         // in.
         MS = new MemoryStream();
         btImage.Save(MS, System.Drawing.Imaging.ImageFormat.Png);
+        MS.Position = 0;
 
         var btmMap = new BitmapImage();
         btmMap.BeginInit();

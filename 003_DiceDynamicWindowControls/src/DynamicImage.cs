@@ -9,6 +9,7 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Imaging;
 using System.Xml.Linq;
+using System.Globalization;
 using AnimatedImage.Wpf;
 using Dice.DynamicWindow.Data;
 using MediaImage = System.Windows.Controls.Image;
@@ -83,10 +84,10 @@ namespace Dice.DynamicWindow.Controls
                             new XAttribute("Name", Name),
                             Mandatory ? new XAttribute("Mandatory", Mandatory) : null,
                             Opacity != 1 ? new XAttribute("Visible", false) : null,
-                            new XAttribute("Left", Margin.Left.ToString()),
-                            new XAttribute("Top", Margin.Top.ToString()),
-                            new XAttribute("Width", Width.ToString()),
-                            new XAttribute("Height", Height.ToString()),
+                            new XAttribute("Left", Margin.Left.ToString(CultureInfo.InvariantCulture)),
+                            new XAttribute("Top", Margin.Top.ToString(CultureInfo.InvariantCulture)),
+                            new XAttribute("Width", Width.ToString(CultureInfo.InvariantCulture)),
+                            new XAttribute("Height", Height.ToString(CultureInfo.InvariantCulture)),
                             Animated ? new XAttribute("Animated", Animated) : null,
                             IsBackground ? new XAttribute("background", IsBackground) : null,
                             (Opacity == 1 && !string.IsNullOrEmpty(imageBase64)) ? new XText(imageBase64) : null
@@ -119,10 +120,10 @@ namespace Dice.DynamicWindow.Controls
                         resourceConfig.RemoveAll();
                         resourceConfig?.Add(
                             new XAttribute("Name", ResourceName),
-                            new XAttribute("Left", Margin.Left.ToString()),
-                            new XAttribute("Top", Margin.Top.ToString()),
-                            new XAttribute("Width", Width.ToString()),
-                            new XAttribute("Height", Height.ToString()),
+                            new XAttribute("Left", Margin.Left.ToString(CultureInfo.InvariantCulture)),
+                            new XAttribute("Top", Margin.Top.ToString(CultureInfo.InvariantCulture)),
+                            new XAttribute("Width", Width.ToString(CultureInfo.InvariantCulture)),
+                            new XAttribute("Height", Height.ToString(CultureInfo.InvariantCulture)),
                             Animated ? new XAttribute("Animated", Animated) : null,
                             IsBackground ? new XAttribute("background", IsBackground) : null,
                             (new XText(imageBase64))
@@ -153,8 +154,9 @@ namespace Dice.DynamicWindow.Controls
                 {
                     ResourceName = resAtt.Value;
                     // From here on the resource element replaces the image's own one. If the
-                    // resource is missing, item is null and LoadConfigData(item) dereferences it.
-                    item = ConfigContainer?.Aspect?.GetResourceImageConfig(ResourceName);
+                    // resource is missing, the image's own element is kept, and a save adds the
+                    // resource.
+                    item = ConfigContainer?.Aspect?.GetResourceImageConfig(ResourceName) ?? item;
                 }
 
                 // Design mode always shows hidden images so they can still be selected and edited.
@@ -258,13 +260,13 @@ namespace Dice.DynamicWindow.Controls
             }
             HorizontalAlignment = HorizontalAlignment.Left;
             VerticalAlignment = VerticalAlignment.Top;
-            var x = double.Parse(config.Attribute("Left")?.Value ?? "0");
-            var y = double.Parse(config.Attribute("Top")?.Value ?? "0");
+            var x = double.Parse(config.Attribute("Left")?.Value ?? "0", CultureInfo.InvariantCulture);
+            var y = double.Parse(config.Attribute("Top")?.Value ?? "0", CultureInfo.InvariantCulture);
             Margin = new System.Windows.Thickness(x, y, 0, 0);
             // Without Width/Height attributes the size becomes 100 by 100, not the image's own
             // size.
-            Width = double.Parse(config?.Attribute("Width")?.Value ?? "100");
-            Height = double.Parse(config?.Attribute("Height")?.Value ?? "100");
+            Width = double.Parse(config?.Attribute("Width")?.Value ?? "100", CultureInfo.InvariantCulture);
+            Height = double.Parse(config?.Attribute("Height")?.Value ?? "100", CultureInfo.InvariantCulture);
             // Fill stretches the picture to the configured box even when its aspect ratio differs.
             Stretch = System.Windows.Media.Stretch.Fill;
         }
@@ -273,7 +275,7 @@ namespace Dice.DynamicWindow.Controls
         {
             if (!string.IsNullOrEmpty(filename) && File.Exists(filename))
             {
-                var image = Bitmap.FromFile(filename);
+                using var image = Bitmap.FromFile(filename);
                 var ms = new MemoryStream();
                 if (Animated)
                 {
@@ -285,9 +287,7 @@ namespace Dice.DynamicWindow.Controls
                 {
                     image.Save(ms, ImageFormat.Png);
                 }
-                // GetBuffer returns the whole internal buffer, which can be longer than the data
-                // written, so the base64 text may carry trailing zero bytes.
-                imageBase64 = Convert.ToBase64String(ms.GetBuffer());
+                imageBase64 = Convert.ToBase64String(ms.ToArray());
                 SetBase64Image(imageBase64);
             }
             else
@@ -315,9 +315,10 @@ namespace Dice.DynamicWindow.Controls
             // up as the same WPF source.
             if (!Animated)
             {
-                var bitmap = System.Drawing.Image.FromStream(ms);
+                using var bitmap = System.Drawing.Image.FromStream(ms);
                 ms = new MemoryStream();
                 bitmap.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                ms.Position = 0;
                 var btmmp = new BitmapImage();
                 btmmp.BeginInit();
                 btmmp.StreamSource = ms;

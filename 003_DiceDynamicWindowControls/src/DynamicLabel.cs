@@ -9,6 +9,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using System.Xml.Linq;
+using System.Globalization;
 
 namespace Dice.DynamicWindow.Controls;
 
@@ -92,13 +93,12 @@ public class DynamicLabel : Label, IConfigControl
                 {
                     labelConfig.Add(new XAttribute("Visible", false));
                 }
-                // These use the current culture's ToString while LoadConfigData parses with
-                // double.Parse, so a file saved and read under different cultures can fail or
-                // shift values.
-                labelConfig.Add(new XAttribute("Left", this.Margin.Left.ToString()));
-                labelConfig.Add(new XAttribute("Top", this.Margin.Top.ToString()));
-                labelConfig.Add(new XAttribute("Width", this.Width.ToString()));
-                labelConfig.Add(new XAttribute("Height", this.Height.ToString()));
+                // Written and parsed in the invariant culture, so a file reads the same under any
+                // culture.
+                labelConfig.Add(new XAttribute("Left", this.Margin.Left.ToString(CultureInfo.InvariantCulture)));
+                labelConfig.Add(new XAttribute("Top", this.Margin.Top.ToString(CultureInfo.InvariantCulture)));
+                labelConfig.Add(new XAttribute("Width", this.Width.ToString(CultureInfo.InvariantCulture)));
+                labelConfig.Add(new XAttribute("Height", this.Height.ToString(CultureInfo.InvariantCulture)));
                 labelConfig.Add(new XAttribute("HorizontalContentAlignment", this.HorizontalContentAlignment.ToString()));
                 labelConfig.Add(new XAttribute("VerticalContentAlignment", this.VerticalContentAlignment.ToString()));
 
@@ -118,7 +118,7 @@ public class DynamicLabel : Label, IConfigControl
                     labelConfig.Add(new XAttribute("Color", $"{brush.Color.R},{brush.Color.G},{brush.Color.B}"));
                 }
                 labelConfig.Add(new XAttribute("Font", this.FontFamily.Source));
-                labelConfig.Add(new XAttribute("FontSize", this.FontSize.ToString()));
+                labelConfig.Add(new XAttribute("FontSize", this.FontSize.ToString(CultureInfo.InvariantCulture)));
                 labelConfig.Add(new XAttribute("FontStyle", this.FontStyle.ToString()));
                 labelConfig.Add(new XAttribute("FontWeight", this.FontWeight.ToString()));
                 labelConfig.Add(new XAttribute("FontStretch", this.FontStretch.ToString()));
@@ -199,13 +199,13 @@ public class DynamicLabel : Label, IConfigControl
             this.VerticalAlignment = VerticalAlignment.Top;
             // Position is kept as a top-left margin, so the alignment is forced to Left/Top just
             // above for Left and Top to mean coordinates.
-            double xMagin = double.Parse(labelData.Attribute("Left")?.Value ?? "0");
-            double yMagin = double.Parse(labelData.Attribute("Top")?.Value ?? "0");
+            double xMagin = double.Parse(labelData.Attribute("Left")?.Value ?? "0", CultureInfo.InvariantCulture);
+            double yMagin = double.Parse(labelData.Attribute("Top")?.Value ?? "0", CultureInfo.InvariantCulture);
             this.Margin = new Thickness(xMagin, yMagin, 0, 0);
             // A missing Width or Height gives 0, which makes the label invisible and the design
             // border brush empty.
-            this.Width = double.Parse(labelData.Attribute("Width")?.Value ?? "0");
-            this.Height = double.Parse(labelData.Attribute("Height")?.Value ?? "0");
+            this.Width = double.Parse(labelData.Attribute("Width")?.Value ?? "0", CultureInfo.InvariantCulture);
+            this.Height = double.Parse(labelData.Attribute("Height")?.Value ?? "0", CultureInfo.InvariantCulture);
             if (labelData.Attribute("HorizontalContentAlignment") == null)
             {
                 this.HorizontalContentAlignment = HorizontalAlignment.Left;
@@ -252,7 +252,7 @@ public class DynamicLabel : Label, IConfigControl
             // Basic font properties
             this.FontFamily = new FontFamily(labelData.Attribute("Font")?.Value ?? "Tahoma");
             // Any style other than "Italic" (Oblique, for example) reloads as Normal.
-            this.FontSize = float.Parse(labelData.Attribute("FontSize")?.Value ?? "11");
+            this.FontSize = float.Parse(labelData.Attribute("FontSize")?.Value ?? "11", CultureInfo.InvariantCulture);
             if (labelData.Attribute("FontStyle") == null)
             {
                 this.FontStyle = FontStyles.Normal;

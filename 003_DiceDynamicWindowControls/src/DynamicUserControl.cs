@@ -9,6 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Xml.Linq;
+using System.Globalization;
 
 namespace Dice.DynamicWindow.Controls
 {
@@ -87,10 +88,10 @@ namespace Dice.DynamicWindow.Controls
                      Mandatory ? new XAttribute("Mandatory", Mandatory) : null,
                      Opacity != 1 ? new XAttribute("Visible", false) : null,
                      new XAttribute("Type", type),
-                     new XAttribute("Left", Margin.Left.ToString()),
-                     new XAttribute("Top", Margin.Top.ToString()),
-                     new XAttribute("Width", Width.ToString()),
-                     new XAttribute("Height", Height.ToString()));
+                     new XAttribute("Left", Margin.Left.ToString(CultureInfo.InvariantCulture)),
+                     new XAttribute("Top", Margin.Top.ToString(CultureInfo.InvariantCulture)),
+                     new XAttribute("Width", Width.ToString(CultureInfo.InvariantCulture)),
+                     new XAttribute("Height", Height.ToString(CultureInfo.InvariantCulture)));
                }
             }
          }
@@ -185,11 +186,11 @@ namespace Dice.DynamicWindow.Controls
 
                   // Missing geometry defaults to left 0, top 0 and a 100 x 100 size. Position is
                   // applied as a left/top margin, because alignment is pinned to top-left above.
-                  double left = double.Parse(config.Attribute("Left")?.Value ?? "0");
-                  double top = double.Parse(config.Attribute("Top")?.Value ?? "0");
+                  double left = double.Parse(config.Attribute("Left")?.Value ?? "0", CultureInfo.InvariantCulture);
+                  double top = double.Parse(config.Attribute("Top")?.Value ?? "0", CultureInfo.InvariantCulture);
                   Margin = new Thickness(left, top, 0, 0);
-                  Width = double.Parse(config.Attribute("Width")?.Value ?? "100");
-                  Height = double.Parse(config.Attribute("Height")?.Value ?? "100");
+                  Width = double.Parse(config.Attribute("Width")?.Value ?? "100", CultureInfo.InvariantCulture);
+                  Height = double.Parse(config.Attribute("Height")?.Value ?? "100", CultureInfo.InvariantCulture);
 
                   GeometryDrawing geometryDrawing = new();
                   RectangleGeometry geometry = new() { Rect = new Rect(0, 0, Width, Height) };
@@ -213,11 +214,11 @@ namespace Dice.DynamicWindow.Controls
                {
                   BorderThickness = new Thickness(0);
                   BorderBrush = null;
-                  double left = double.Parse(config.Attribute("Left")?.Value ?? "0");
-                  double top = double.Parse(config.Attribute("Top")?.Value ?? "0");
+                  double left = double.Parse(config.Attribute("Left")?.Value ?? "0", CultureInfo.InvariantCulture);
+                  double top = double.Parse(config.Attribute("Top")?.Value ?? "0", CultureInfo.InvariantCulture);
                   Margin = new Thickness(left, top, 0, 0);
-                  Width = double.Parse(config.Attribute("Width")?.Value ?? "100");
-                  Height = double.Parse(config.Attribute("Height")?.Value ?? "100");
+                  Width = double.Parse(config.Attribute("Width")?.Value ?? "100", CultureInfo.InvariantCulture);
+                  Height = double.Parse(config.Attribute("Height")?.Value ?? "100", CultureInfo.InvariantCulture);
                }
 
                // Children are described by the shared type definition that GetConfig returns, not
