@@ -114,7 +114,7 @@ namespace Dice.DynamicWindow.Controls
          }
          catch (Exception ex)
          {
-            _log.Error("MajTextes exception", ex);
+            _log.Error(ex, "MajTextes exception");
          }
       }
 
@@ -134,7 +134,7 @@ namespace Dice.DynamicWindow.Controls
          }
          catch (Exception ex)
          {
-            _log.Error("DoMajTextesDelegate exception", ex);
+            _log.Error(ex, "DoMajTextesDelegate exception");
          }
          return ret;
       }

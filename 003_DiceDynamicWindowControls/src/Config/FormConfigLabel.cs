@@ -145,7 +145,7 @@ namespace Dice.DynamicWindow.Controls.Config
             }
             catch ( Exception ex )
             {
-                _log.Error( "dataGridViewTextes_CellValueChanged", ex );
+                _log.Error( ex, "dataGridViewTextes_CellValueChanged" );
             }
         }
 

@@ -9,7 +9,7 @@ namespace Dice.DynamicWindow.Controls.Config
         /// </summary>
         public static DialogResult ShowDialog(string message, string caption, ref string value)
         {
-            InputMessage form = new InputMessage()
+            using InputMessage form = new InputMessage()
             {
                 Text = caption,
             };
