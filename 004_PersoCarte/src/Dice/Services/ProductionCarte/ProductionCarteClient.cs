@@ -21,6 +21,11 @@ namespace Dice.Services.ProductionCarte
                 base(ProductionCarteClient.GetBindingForEndpoint(endpointConfiguration), new System.ServiceModel.EndpointAddress(remoteAddress))
         {
             this.Endpoint.Name = endpointConfiguration.ToString();
+            // An https address gets transport security (TLS, with the server's certificate checked).
+            if (remoteAddress.StartsWith("https:", System.StringComparison.OrdinalIgnoreCase))
+            {
+                ((System.ServiceModel.WSHttpBinding)this.Endpoint.Binding).Security.Mode = System.ServiceModel.SecurityMode.Transport;
+            }
         }
 
         public ProductionCarteClient(EndpointConfiguration endpointConfiguration, System.ServiceModel.EndpointAddress remoteAddress) :
