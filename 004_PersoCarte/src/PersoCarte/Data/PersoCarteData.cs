@@ -108,6 +108,7 @@ internal class PersoCarteData : IDisposable
     public void Dispose()
     {
         _timer?.Dispose();
+        _timerAction?.Dispose();
         if (_client != null)
         {
             _client.Abort();
@@ -134,16 +135,18 @@ internal class PersoCarteData : IDisposable
                     Directory.Delete(tmp, true);
                 }
                 Informations = null;
-                MiseAJourGlobal();
             }
             catch (Exception ex)
             {
-                _log.Error("RAZXml exception", ex);
+                _log.Error(ex, "RAZXml exception");
             }
             finally
             {
                 Semaphore.Release();
             }
+            // Run once the semaphore is released, as in OnTimer: the reload that ends the sync
+            // takes it itself.
+            MiseAJourGlobal();
 
         }
     }
@@ -163,7 +166,7 @@ internal class PersoCarteData : IDisposable
                 string tmp = Path.Combine(App.DataPath, "config");
                 if (File.Exists(Path.Combine(tmp, "Informations.xml")))
                 {
-                    FileStream f = new FileStream(Path.Combine(tmp, "Informations.xml"), FileMode.Open);
+                    using FileStream f = new FileStream(Path.Combine(tmp, "Informations.xml"), FileMode.Open);
                     XmlSerializer x = new XmlSerializer(typeof(Informations));
                     Informations = x.Deserialize(f) as Informations;
                     f.Close();
@@ -187,7 +190,7 @@ internal class PersoCarteData : IDisposable
             }
             catch (Exception ex)
             {
-                _log.Error("ReloadXml", ex);
+                _log.Error(ex, "ReloadXml");
                 _isOffLine = true;
             }
             finally
@@ -230,7 +233,7 @@ internal class PersoCarteData : IDisposable
             }
             catch (Exception ex)
             {
-                _log.Error("OnTimer", ex);
+                _log.Error(ex, "OnTimer");
                 _client?.Abort();
             }
             finally
@@ -267,7 +270,7 @@ internal class PersoCarteData : IDisposable
                         }
                         catch (Exception ex)
                         {
-                            _log.Error("MAJGlobal MAJService", ex);
+                            _log.Error(ex, "MAJGlobal MAJService");
                         }
                         finally
                         {
@@ -284,7 +287,7 @@ internal class PersoCarteData : IDisposable
         }
         catch (IndexOutOfRangeException ex)
         {
-            _log.Error(ex.Message, ex);
+            _log.Error(ex, ex.Message);
             _indexOutOfRangeExceptionCount++;
             // The sixth failure in a row reboots the machine immediately.
             if (_indexOutOfRangeExceptionCount > 5)
@@ -294,7 +297,7 @@ internal class PersoCarteData : IDisposable
         }
         catch (Exception ex)
         {
-            _log.Error(ex.Message, ex);
+            _log.Error(ex, ex.Message);
         }
     }
     ProductionCarteService _client;
@@ -361,7 +364,7 @@ internal class PersoCarteData : IDisposable
         }
         catch (Exception ex)
         {
-            _log.Error("OnTimerAction MAJAction", ex);
+            _log.Error(ex, "OnTimerAction MAJAction");
         }
 
         _timerAction?.Change(60 * 1000, -1);
@@ -372,7 +375,7 @@ internal class PersoCarteData : IDisposable
     /// </summary>
     private static void GetAction()
     {
-        ProductionCarteService serviceTerminaux = new ProductionCarteService();
+        using ProductionCarteService serviceTerminaux = new ProductionCarteService();
         if (serviceTerminaux != null && App.Settings.TermId != Guid.Empty)
         {
             TerminalAction action = serviceTerminaux.GetAction(App.Settings.TermId);
@@ -407,7 +410,7 @@ internal class PersoCarteData : IDisposable
                                     {
                                         // FileShare.ReadWrite lets the log file be read while the
                                         // logger still has it open for writing.
-                                        StreamReader sr = new StreamReader(new FileStream(Path.Combine(App.DataPath, Path.Combine("logs", AppDomain.CurrentDomain.FriendlyName + ".log")), FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+                                        using StreamReader sr = new StreamReader(new FileStream(Path.Combine(App.DataPath, Path.Combine("logs", AppDomain.CurrentDomain.FriendlyName + ".log")), FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
                                         if (serviceTerminaux.EnvoiTraces(termId, sr.ReadToEnd()))
                                         {
                                             serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.Termine);
@@ -415,7 +418,7 @@ internal class PersoCarteData : IDisposable
                                     }
                                     catch (Exception ex)
                                     {
-                                        _log.Error("Erreur demande de logs", ex);
+                                        _log.Error(ex, "Erreur demande de logs");
                                         serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.Echec);
                                     }
                                 }
@@ -470,7 +473,7 @@ internal class PersoCarteData : IDisposable
                 catch (Exception ex)
                 {
 
-                    _log.Error("GestionAction", ex);
+                    _log.Error(ex, "GestionAction");
                 }
             }
     }
@@ -527,10 +530,11 @@ internal class PersoCarteData : IDisposable
 
             // install new version and restart app
             mgr.ApplyUpdatesAndRestart(update);
+            response = true;
         }
         catch (Exception ex)
         {
-            _log.Error("InstallUpdateSync", ex);
+            _log.Error(ex, "InstallUpdateSync");
             response = false;
         };
         return response;
