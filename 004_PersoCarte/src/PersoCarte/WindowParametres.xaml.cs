@@ -287,7 +287,7 @@ namespace PersoCarte
                             }
                             catch (Exception ex)
                             {
-                                _log.Error("Création terminal", ex);
+                                _log.Error(ex, "Création terminal");
 
                                 erreurEnregistrement = true;
 
@@ -321,7 +321,7 @@ namespace PersoCarte
                 }
                 catch (Exception ex)
                 {
-                    _log.Error("Mise à jour de la salle du terminal", ex);
+                    _log.Error(ex, "Mise à jour de la salle du terminal");
 
                     erreurEnregistrement = true;
 
@@ -342,7 +342,7 @@ namespace PersoCarte
                 }
                 catch (Exception ex)
                 {
-                    _log.Error("Récupération des informations du terminal", ex);
+                    _log.Error(ex, "Récupération des informations du terminal");
 
                     erreurEnregistrement = true;
 
@@ -369,12 +369,10 @@ namespace PersoCarte
 
                     PersoCarteData.Current.MiseAJourGlobal();
                     PersoCarteData.Current.RecharcheConfig();
-
-                    Close();
                 }
                 catch (Exception ex)
                 {
-                    _log.Error("Rechargement des paramètres", ex);
+                    _log.Error(ex, "Rechargement des paramètres");
 
                     erreurEnregistrement = true;
 
@@ -397,7 +395,12 @@ namespace PersoCarte
 
                 if (!VerifParamLecteurAsk(readerNameComboBox.Text)
                     && MessageBox.Show("Voulez-vous vraiement quitter sans que le lecteur soit paramétré en Mifare ?", "Attention", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.No)
+                {
+                    // The window stays open, enabled, for the reader to be set.
+                    IsEnabled = true;
+                    labelMessage.Content = string.Empty;
                     return;
+                }
 
                 // The reader and printer are saved even when the reader was not switched to
                 // Mifare, as long as the user chose to leave.
@@ -539,7 +542,7 @@ namespace PersoCarte
                     }
                     catch (Exception ex)
                     {
-                        _log.Error(nameof(ReloadParamsWork), ex);
+                        _log.Error(ex, nameof(ReloadParamsWork));
 
                         _ = grid.Dispatcher.Invoke(DispatcherPriority.Normal, new DispatcherOperationCallback(delegate (object a)
                         {
@@ -558,7 +561,7 @@ namespace PersoCarte
             }
             catch (Exception ex)
             {
-                _log.Error(nameof(ReloadParamsWork), ex);
+                _log.Error(ex, nameof(ReloadParamsWork));
 
                 _ = grid.Dispatcher.Invoke(DispatcherPriority.Normal, new DispatcherOperationCallback(delegate (object a)
                 {
