@@ -118,10 +118,11 @@ public partial class WindowInfosParametres : Window
         }
         catch (Exception ex)
         {
-            // Any failure while filling the fields, including the printer query, lands here.
+            // Any failure while filling the fields, including the printer query, lands here. The
+            // window is closed once shown, since a window closed before ShowDialog cannot be shown.
             _log.Error(ex, "Exception : {Exception}", ex.Message);
             MessageBox.Show(ex.Message);
-            Close();
+            Loaded += (sender, e) => Close();
         }
     }
 
