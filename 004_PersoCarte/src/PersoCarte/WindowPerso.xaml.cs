@@ -274,7 +274,7 @@ namespace PersoCarte
 
 				DateTime limit = DateTime.UtcNow.AddMilliseconds(1000);
 				// The wait ends when RunWorkerCompleted clears _stoping, or after about one second
-				// (at most 10 sleeps of 100 ms). When this is called from the worker itself, the
+				// (at most 10 sleeps of 100 ms). When the worker itself asks for the stop, the
 				// flag cannot clear before DoWork returns, so the full second elapses.
 				while (_stoping && (limit > DateTime.UtcNow))
 				{
@@ -458,11 +458,12 @@ namespace PersoCarte
 				if (!_stoping)
 				{
 					// Service and informations were captured once before the loop. When the
-					// current service has been replaced, the worker stops through StopAttente,
-					// which sets _stoping and so ends this loop.
+					// current service has been replaced, the worker stops through StopAttente, run
+					// on the UI thread since it hides this window, which sets _stoping and so ends
+					// this loop.
 					if (service != PersoCarteData.Current?.Service)
 					{
-						StopAttente();
+						Dispatcher.Invoke(StopAttente);
 					}
 					else
 					{
@@ -1051,7 +1052,7 @@ namespace PersoCarte
 					? TypeCarte.Mifare1K 
 					: TypeCarte.MifareUltraLight ;
 				string serial = string.Join("", cardValidator.SerialNumber?.Select(s => s.ToString("X2")) ?? []);
-				ProductionCarteService serviceClient = new ProductionCarteService();
+				using ProductionCarteService serviceClient = new ProductionCarteService();
 				// Recycling goes ahead only when the server accepts the card.
 				args.Cancel = ! serviceClient.RecyclageCarte(type, serial);
 			}
