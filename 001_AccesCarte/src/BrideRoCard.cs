@@ -166,20 +166,19 @@ namespace AccesCarte
             {
                 if (card is not null)
                 {
-                    IMifareMADCard mifareCard = card;
                     BrideRoCardMifareData mifareData = new BrideRoCardMifareData();
 
                     mifareData.CardHolderInformation = new CardHolderInformation();
-                    if (!mifareData.CardHolderInformation.Read(mifareCard, (byte)MifareKey.KeyB1, MifareKey.KeyA))
+                    if (!mifareData.CardHolderInformation.Read(card, (byte)MifareKey.KeyB1, MifareKey.KeyA))
                     {
                         throw new Exception("Erreur lecture informations porteur !");
                     }
 
                     // FindSectorById returns 0 when the identifier is absent; sector 0 holds the
                     // MAD, so 0 cannot be an application sector.
-                    byte sector4F00 = mifareCard.FindSectorById(0x4f00);
-                    byte sector4F01 = mifareCard.FindSectorById(0x4f01);
-                    byte sector4F10 = mifareCard.FindSectorById(0x4f10);
+                    byte sector4F00 = card.FindSectorById(0x4f00);
+                    byte sector4F01 = card.FindSectorById(0x4f01);
+                    byte sector4F10 = card.FindSectorById(0x4f10);
 
                     // Sectors 0x4F00 and 0x4F10 are required, while 0x4F01 is optional and left
                     // null when absent.
@@ -195,36 +194,36 @@ namespace AccesCarte
                     //Lecture des secteurs 4F00, 4F01 et 4F10
                     //=======================================
                     //Secteur 4F00
-                    if (!mifareCard.Authenticate(sector4F00, (byte)MifareKey.KeyB1, MifareKey.KeyA))
+                    if (!card.Authenticate(sector4F00, (byte)MifareKey.KeyB1, MifareKey.KeyA))
                     {
                         throw new Exception($"Erreur authentification du secteur {sector4F00}");
                     }
                     // Only blocks 0 to 2 are read, giving 48 bytes; block 3 is the sector trailer.
-                    mifareData.Sector4F00 = [.. mifareCard.ReadBlock(sector4F00, 0),
-                                            .. mifareCard.ReadBlock(sector4F00, 1),
-                                            .. mifareCard.ReadBlock(sector4F00, 2)];
+                    mifareData.Sector4F00 = [.. card.ReadBlock(sector4F00, 0),
+                                            .. card.ReadBlock(sector4F00, 1),
+                                            .. card.ReadBlock(sector4F00, 2)];
 
                     //Secteur 4F01
                     if (sector4F01 != 0)
                     {
-                        if (!mifareCard.Authenticate(sector4F01, (byte)MifareKey.KeyB1, MifareKey.KeyA))
+                        if (!card.Authenticate(sector4F01, (byte)MifareKey.KeyB1, MifareKey.KeyA))
                         {
                             throw new Exception($"Erreur authentification du secteur {sector4F01}");
                         }
-                        mifareData.Sector4F01 = [.. mifareCard.ReadBlock(sector4F01, 0),
-                                                 .. mifareCard.ReadBlock(sector4F01, 1),
-                                                 .. mifareCard.ReadBlock(sector4F01, 2)];
+                        mifareData.Sector4F01 = [.. card.ReadBlock(sector4F01, 0),
+                                                 .. card.ReadBlock(sector4F01, 1),
+                                                 .. card.ReadBlock(sector4F01, 2)];
                     }
 
                     //Secteur 4F10
-                    if (!mifareCard.Authenticate(sector4F10, (byte)MifareKey.KeyB1, MifareKey.KeyA))
+                    if (!card.Authenticate(sector4F10, (byte)MifareKey.KeyB1, MifareKey.KeyA))
                     {
                         throw new Exception($"Erreur authentification du secteur {sector4F10}");
                     }
 
-                    mifareData.Sector4F10 = [.. mifareCard.ReadBlock(sector4F10, 0),
-                                             .. mifareCard.ReadBlock(sector4F10, 1),
-                                             .. mifareCard.ReadBlock(sector4F10, 2)];
+                    mifareData.Sector4F10 = [.. card.ReadBlock(sector4F10, 0),
+                                             .. card.ReadBlock(sector4F10, 1),
+                                             .. card.ReadBlock(sector4F10, 2)];
 
                     Data = BrideRoCardMifareData.Decode(mifareData, Test);
 

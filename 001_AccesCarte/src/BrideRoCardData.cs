@@ -68,7 +68,7 @@ namespace AccesCarte
             EtatObjets = new bool[8];
         }
 
-        #region'IEquatable<BrideRoCardData?>'
+        #region IEquatable<BrideRoCardData?>
 
         /// <summary>
         /// Combines every field used by Equals with the usual 17 and 23 multipliers; int overflow

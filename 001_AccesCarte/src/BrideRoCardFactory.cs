@@ -371,8 +371,7 @@ namespace AccesCarte
                     {
                         if (mifareCard.UpdateTrailler(sector, TransportKeys.TransportTrailler))
                         {
-                            if (mifareCard.TransportKeyNumber != null &&
-                                mifareCard.TransportKeyNumber != null)
+                            if (mifareCard.TransportKeyNumber != null)
                             {
                                 bClear = mifareCard.Authenticate(sector, mifareCard.TransportKeyNumber.Value, MifareKey.KeyA) &&
                                          mifareCard.UpdateBlock(sector, 0, attr) &&

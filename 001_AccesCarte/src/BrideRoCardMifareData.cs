@@ -37,8 +37,7 @@ public class BrideRoCardMifareData
         {
             throw new ArgumentOutOfRangeException("data.DureeValidite", "La durée de validité doit être comprise entre 0 et 255 !");
         }
-        if (data.EtatObjets !=
-            null && data.EtatObjets.Length > 8)
+        if (data.EtatObjets != null && data.EtatObjets.Length > 8)
         {
             throw new ArgumentOutOfRangeException("data.DureeValidite", "Le nombre de d'état d'objet doit être compris entre 0 et 8 !");
         }
@@ -78,10 +77,10 @@ public class BrideRoCardMifareData
         bool hasSector4F01Data = false;
 
         if (data.Matricule == null) data.Matricule = string.Empty;
-        byte[] tmp_matricule = (new ASCIIEncoding()).GetBytes(data.Matricule.ToCharArray(0, Math.Min(16, data.Matricule.Length)));
-        for (int bIndex = 0; bIndex < Math.Min(16, tmp_matricule.Length); bIndex++)
+        byte[] matriculeBytes = (new ASCIIEncoding()).GetBytes(data.Matricule.ToCharArray(0, Math.Min(16, data.Matricule.Length)));
+        for (int bIndex = 0; bIndex < Math.Min(16, matriculeBytes.Length); bIndex++)
         {
-            res.Sector4F00[bIndex] = tmp_matricule[bIndex];
+            res.Sector4F00[bIndex] = matriculeBytes[bIndex];
         }
 
         res.Sector4F00[16] = (byte)(data.VersionMapping & 0x07);
@@ -207,13 +206,11 @@ public class BrideRoCardMifareData
         if (datas.Any(a => a.StartsWith("0004:")))
         {
             List<byte> imagecodes = new List<byte>();
-#pragma warning disable CA1854
             foreach (string[] s in datas.Where(w => w.StartsWith("0004:")).Select(s => s.Split(':')))
             {
                 imagecodes.AddRange(Enumerable.Range(0, s[1].Length).Where(x => x % 2 == 0)
                     .Select(x => Convert.ToByte(s[1].Substring(x, 2), 16)));
             }
-#pragma warning restore CA1854
 
             cardData.CardHolderInformation.Image = imagecodes.ToArray();
         }
@@ -265,7 +262,7 @@ public class BrideRoCardMifareData
             res.Pays = data.CardHolderInformation.Items[5].Value;
             res.Langue = data.CardHolderInformation.Items[6].Value;
             
-            if (data.CardHolderInformation != null && data.CardHolderInformation.Items.Count >= 8)
+            if (data.CardHolderInformation.Items.Count >= 8)
             {
                 res.StandExposant = data.CardHolderInformation.Items[7].Value;
             }
@@ -289,8 +286,7 @@ public class BrideRoCardMifareData
                 throw new ArgumentException("CRC 4F00 invalide !", "data.Sector4F00");
             }
 
-            ASCIIEncoding? encoding = new ASCIIEncoding();
-            res.Matricule = encoding.GetString(data.Sector4F00.GetRange(0, 16).ToArray()).Trim('\0');
+            res.Matricule = new ASCIIEncoding().GetString(data.Sector4F00.GetRange(0, 16).ToArray()).Trim('\0');
 
             res.VersionMapping = data.Sector4F00[16] & 0x07;
             // Versions below 3 are rejected at this point, so the branches for versions 1 and 2
