@@ -71,9 +71,9 @@ namespace AccesImpDoc.Models
                         // Every id in Pictos within the first ten must be a key of imagesPictos.
                         // For an unknown id the lookup yields a null array, and the Length read
                         // below then throws.
-                        byte[] picptobytes = imagesPictos.FirstOrDefault(c => c.Key == picto).Value;
+                        byte[] pictoBytes = imagesPictos.FirstOrDefault(c => c.Key == picto).Value;
                         MemoryStream memory = new MemoryStream();
-                        memory.Write(picptobytes, 0, picptobytes.Length);
+                        memory.Write(pictoBytes, 0, pictoBytes.Length);
                         memory.Position = 0;
                         // The key is numbered from one, so index 0 becomes Picto1. Add throws on a
                         // duplicate key, and none of these names appear in the initializer.
