@@ -55,10 +55,10 @@ public class DynamicButton : Button, IConfigControl
         // Decided once at construction: a button created outside design mode never opens the
         // editor.
         if (DynamicWindow.IsModeDesign)
-            Click += CustomBouton_Click;
+            Click += DynamicButton_Click;
     }
 
-    private void CustomBouton_Click(object sender, RoutedEventArgs e)
+    private void DynamicButton_Click(object sender, RoutedEventArgs e)
     {
         ShowConfig();
     }
@@ -67,30 +67,25 @@ public class DynamicButton : Button, IConfigControl
     {
         if (ConfigContainer?.Aspect != null)
         {
-            if (ConfigContainer.Aspect != null)
+            if (DynamicWindow.IsModeDesign)
             {
-                if (DynamicWindow.IsModeDesign)
-                {
-                    var configLabel = DynamicAspectData.GetButtonConfig(ConfigContainer, Name);
-                    // RemoveAll drops both attributes and text, so the element is rebuilt
-                    // completely. The null entries below are skipped by Add.
-                    configLabel?.RemoveAll();
-                    if (configLabel != null)
-                        configLabel.Add(
-                            new XAttribute("Name", Name),
-                          Mandatory ? new XAttribute("Mandatory", Mandatory ) : null,
-                            Opacity != 1 ? new XAttribute("Visible", false) : null,
-                            new XAttribute("Left", Margin.Left.ToString(CultureInfo.InvariantCulture)),
-                            new XAttribute("Top", Margin.Top.ToString(CultureInfo.InvariantCulture)),
-                            new XAttribute("Width", Width.ToString(CultureInfo.InvariantCulture)),
-                            new XAttribute("Height", Height.ToString(CultureInfo.InvariantCulture)),
-                            Opacity == 1 && !string.IsNullOrEmpty(imageBase64)? new XText(imageBase64) : null);
-                }
-
-                ConfigContainer?.ContentModified(this);
-            
-               
+                var configButton = DynamicAspectData.GetButtonConfig(ConfigContainer, Name);
+                // RemoveAll drops both attributes and text, so the element is rebuilt
+                // completely. The null entries below are skipped by Add.
+                configButton?.RemoveAll();
+                if (configButton != null)
+                    configButton.Add(
+                        new XAttribute("Name", Name),
+                        Mandatory ? new XAttribute("Mandatory", Mandatory) : null,
+                        Opacity != 1 ? new XAttribute("Visible", false) : null,
+                        new XAttribute("Left", Margin.Left.ToString(CultureInfo.InvariantCulture)),
+                        new XAttribute("Top", Margin.Top.ToString(CultureInfo.InvariantCulture)),
+                        new XAttribute("Width", Width.ToString(CultureInfo.InvariantCulture)),
+                        new XAttribute("Height", Height.ToString(CultureInfo.InvariantCulture)),
+                        Opacity == 1 && !string.IsNullOrEmpty(imageBase64) ? new XText(imageBase64) : null);
             }
+
+            ConfigContainer?.ContentModified(this);
         }
     }
 
@@ -123,9 +118,9 @@ public class DynamicButton : Button, IConfigControl
         {
             // The placeholder is drawn at 0.25 opacity. SaveConfigData reads that opacity back as
             // "not visible".
-            System.Drawing.Bitmap Bitmap = Properties.Resources.Invisible;
-            var rect = new Int32Rect(0, 0, Bitmap.Width, Bitmap.Height);
-            var imgSrc = Imaging.CreateBitmapSourceFromHBitmap(Bitmap.GetHbitmap(), IntPtr.Zero, rect,
+            System.Drawing.Bitmap bitmap = Properties.Resources.Invisible;
+            var rect = new Int32Rect(0, 0, bitmap.Width, bitmap.Height);
+            var imgSrc = Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, rect,
                 BitmapSizeOptions.FromEmptyOptions());
             var img = new Image { Source = imgSrc };
 
@@ -149,11 +144,11 @@ public class DynamicButton : Button, IConfigControl
         if (DynamicWindow.IsModeDesign)
             if (ConfigContainer?.Aspect != null)
             {
-                var configImage = DynamicAspectData.GetButtonConfig(ConfigContainer, Name);
-                
-                 // Taken from the layout before the dialog opens, so the editor starts from the
-                 // stored picture.
-                 imageBase64 = configImage?.Value ?? string.Empty;
+                var configButton = DynamicAspectData.GetButtonConfig(ConfigContainer, Name);
+
+                // Taken from the layout before the dialog opens, so the editor starts from the
+                // stored picture.
+                imageBase64 = configButton?.Value ?? string.Empty;
                 var frm = new FormConfigButton(this);
 
                 if (frm.ShowDialog() == System.Windows.Forms.DialogResult.OK)
@@ -212,9 +207,9 @@ public class DynamicButton : Button, IConfigControl
             // writes Visible=false.
             imageBase64 = string.Empty;
 
-            System.Drawing.Bitmap Bitmap = Properties.Resources.Invisible;
-            var rect = new Int32Rect(0, 0, Bitmap.Width, Bitmap.Height);
-            var imgSrc = Imaging.CreateBitmapSourceFromHBitmap(Bitmap.GetHbitmap(), IntPtr.Zero, rect,
+            System.Drawing.Bitmap bitmap = Properties.Resources.Invisible;
+            var rect = new Int32Rect(0, 0, bitmap.Width, bitmap.Height);
+            var imgSrc = Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, rect,
                 BitmapSizeOptions.FromEmptyOptions());
             var img = new Image { Source = imgSrc };
 
@@ -227,9 +222,9 @@ public class DynamicButton : Button, IConfigControl
     {
         if (image == null || image.Length == 0)
         {
-            System.Drawing.Bitmap Bitmap = Properties.Resources.Invisible; 
-            var rect = new Int32Rect(0, 0, Bitmap.Width, Bitmap.Height);
-            var imgSrc = Imaging.CreateBitmapSourceFromHBitmap(Bitmap.GetHbitmap(), IntPtr.Zero, rect,
+            System.Drawing.Bitmap bitmap = Properties.Resources.Invisible; 
+            var rect = new Int32Rect(0, 0, bitmap.Width, bitmap.Height);
+            var imgSrc = Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, rect,
                 BitmapSizeOptions.FromEmptyOptions());
             var img = new Image { Source = imgSrc };
 
@@ -239,28 +234,28 @@ public class DynamicButton : Button, IConfigControl
             return;
         }
 
-        var MS = new MemoryStream();
-        MS.Write(image, 0, image.Length);
-        MS.Position = 0;
-        using var btImage = System.Drawing.Image.FromStream(MS);
+        var ms = new MemoryStream();
+        ms.Write(image, 0, image.Length);
+        ms.Position = 0;
+        using var btImage = System.Drawing.Image.FromStream(ms);
 
         // Re-encoding as PNG gives WPF one format to decode, whatever format the input bytes were
         // in.
-        MS = new MemoryStream();
-        btImage.Save(MS, System.Drawing.Imaging.ImageFormat.Png);
-        MS.Position = 0;
+        ms = new MemoryStream();
+        btImage.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+        ms.Position = 0;
 
-        var btmMap = new BitmapImage();
-        btmMap.BeginInit();
-        btmMap.StreamSource = MS;
+        var bitmapImage = new BitmapImage();
+        bitmapImage.BeginInit();
+        bitmapImage.StreamSource = ms;
         // OnLoad decodes the whole picture during EndInit, so the stream can be closed just after.
-        btmMap.CacheOption = BitmapCacheOption.OnLoad;
-        btmMap.EndInit();
+        bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
+        bitmapImage.EndInit();
 
-        var img2 = new Image { Source = btmMap, Stretch = Stretch.Fill };
-        btmMap.StreamSource.Close();
+        var imageControl = new Image { Source = bitmapImage, Stretch = Stretch.Fill };
+        bitmapImage.StreamSource.Close();
 
-        Content = img2;
+        Content = imageControl;
         // Opacity 1 marks a shown picture. SaveConfigData writes the image text only in that case.
         Opacity = 1;
     }
@@ -269,9 +264,9 @@ public class DynamicButton : Button, IConfigControl
     {
         if (string.IsNullOrEmpty(base64Image))
         {
-            System.Drawing.Bitmap Bitmap = Properties.Resources.Invisible;
-            var rect = new Int32Rect(0, 0, Bitmap.Width, Bitmap.Height);
-            var imgSrc = Imaging.CreateBitmapSourceFromHBitmap(Bitmap.GetHbitmap(), IntPtr.Zero, rect,
+            System.Drawing.Bitmap bitmap = Properties.Resources.Invisible;
+            var rect = new Int32Rect(0, 0, bitmap.Width, bitmap.Height);
+            var imgSrc = Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, rect,
                 BitmapSizeOptions.FromEmptyOptions());
             var img = new Image { Source = imgSrc };
             Content = img;

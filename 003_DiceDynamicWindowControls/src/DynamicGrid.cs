@@ -44,11 +44,11 @@ namespace Dice.DynamicWindow.Controls
                     _langue = value;
                     foreach (var w in configControls.Where(w => w is DynamicLabel).Cast<DynamicLabel>())
                     {
-                        w.UpateLangue();
+                        w.UpdateLangue();
                     }
                     foreach (var w in configControls.Where(w => w is DynamicUserControl).Cast<DynamicUserControl>())
                     {
-                        w.UpateLangue(Langue);
+                        w.UpdateLangue(Langue);
                     }
                 }
             }
@@ -63,7 +63,7 @@ namespace Dice.DynamicWindow.Controls
 
         public DynamicButton FindButton(string name)
         {
-            return configControls.FirstOrDefault(f => f is DynamicButton dl && dl.Name == name) as DynamicButton;
+            return configControls.FirstOrDefault(f => f is DynamicButton button && button.Name == name) as DynamicButton;
         }
 
         public DynamicUserControl FindUserControl(string name)

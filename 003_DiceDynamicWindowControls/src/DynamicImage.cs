@@ -34,11 +34,11 @@ namespace Dice.DynamicWindow.Controls
             {
                 // Clicking opens the settings dialog, but only when design mode was on at
                 // construction time.
-                MouseDown += CustomImage_MouseDown;
+                MouseDown += DynamicImage_MouseDown;
             }
         }
 
-        private void CustomImage_MouseDown(object sender, MouseButtonEventArgs e)
+        private void DynamicImage_MouseDown(object sender, MouseButtonEventArgs e)
         {
             ShowConfig();
         }
@@ -234,7 +234,7 @@ namespace Dice.DynamicWindow.Controls
                     }
                     else
                     {
-                        if (AnimatedImage.Wpf.ImageBehavior.GetAnimatedSource(this) is BitmapSource bmpsrc)
+                        if (ImageBehavior.GetAnimatedSource(this) is BitmapSource bmpsrc)
                         {
                             // Pixel size is used for animated sources, not the DPI-scaled size.
                             Width = bmpsrc.PixelWidth;
@@ -319,24 +319,24 @@ namespace Dice.DynamicWindow.Controls
                 ms = new MemoryStream();
                 bitmap.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
                 ms.Position = 0;
-                var btmmp = new BitmapImage();
-                btmmp.BeginInit();
-                btmmp.StreamSource = ms;
+                var bitmapImage = new BitmapImage();
+                bitmapImage.BeginInit();
+                bitmapImage.StreamSource = ms;
                 // OnLoad decodes right away, so the bitmap does not depend on the stream being
                 // kept open afterwards.
-                btmmp.CacheOption = BitmapCacheOption.OnLoad;
-                btmmp.EndInit();
-                this.Source = btmmp;
+                bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
+                bitmapImage.EndInit();
+                this.Source = bitmapImage;
             }
             else
             {
                 ms.Position = 0;
-                var btmmp = new BitmapImage();
-                btmmp.BeginInit();
-                btmmp.StreamSource = ms;
-                btmmp.CacheOption = BitmapCacheOption.OnLoad;
-                btmmp.EndInit();
-                ImageBehavior.SetAnimatedSource(this, btmmp);
+                var bitmapImage = new BitmapImage();
+                bitmapImage.BeginInit();
+                bitmapImage.StreamSource = ms;
+                bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
+                bitmapImage.EndInit();
+                ImageBehavior.SetAnimatedSource(this, bitmapImage);
                 ImageBehavior.SetRepeatBehavior(this, RepeatBehavior.Forever);
             }
         }
@@ -348,23 +348,23 @@ namespace Dice.DynamicWindow.Controls
             {
                 image.Save(ms, ImageFormat.Png);
                 ms.Position = 0;
-                var btmmp = new BitmapImage();
-                btmmp.BeginInit();
-                btmmp.StreamSource = ms;
-                btmmp.CacheOption = BitmapCacheOption.OnLoad;
-                btmmp.EndInit();
-                Source = btmmp;
+                var bitmapImage = new BitmapImage();
+                bitmapImage.BeginInit();
+                bitmapImage.StreamSource = ms;
+                bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
+                bitmapImage.EndInit();
+                Source = bitmapImage;
             }
             else
             {
                 image.Save(ms, ImageFormat.Gif);
                 ms.Position = 0;
-                var btmmp = new BitmapImage();
-                btmmp.BeginInit();
-                btmmp.StreamSource = ms;
-                btmmp.CacheOption = BitmapCacheOption.OnLoad;
-                btmmp.EndInit();
-                ImageBehavior.SetAnimatedSource(this, btmmp);
+                var bitmapImage = new BitmapImage();
+                bitmapImage.BeginInit();
+                bitmapImage.StreamSource = ms;
+                bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
+                bitmapImage.EndInit();
+                ImageBehavior.SetAnimatedSource(this, bitmapImage);
                 ImageBehavior.SetRepeatBehavior(this, RepeatBehavior.Forever);
             }
         }

@@ -54,14 +54,14 @@ public class DynamicLabel : Label, IConfigControl
         // En mode design, ajouter un évenement clic pour pouvoir configurer le label
         if (DynamicWindow.IsModeDesign)
         {
-            this.MouseDown += CustomLabel_MouseDown;
+            this.MouseDown += DynamicLabel_MouseDown;
         }
     }
 
     /// <summary>
     /// En mode dessin, ouvrir la configuration au clic
     /// </summary>
-    private void CustomLabel_MouseDown(object sender, MouseButtonEventArgs e)
+    private void DynamicLabel_MouseDown(object sender, MouseButtonEventArgs e)
     {
         ShowConfig();
     }
@@ -199,9 +199,9 @@ public class DynamicLabel : Label, IConfigControl
             this.VerticalAlignment = VerticalAlignment.Top;
             // Position is kept as a top-left margin, so the alignment is forced to Left/Top just
             // above for Left and Top to mean coordinates.
-            double xMagin = double.Parse(labelData.Attribute("Left")?.Value ?? "0", CultureInfo.InvariantCulture);
-            double yMagin = double.Parse(labelData.Attribute("Top")?.Value ?? "0", CultureInfo.InvariantCulture);
-            this.Margin = new Thickness(xMagin, yMagin, 0, 0);
+            double left = double.Parse(labelData.Attribute("Left")?.Value ?? "0", CultureInfo.InvariantCulture);
+            double top = double.Parse(labelData.Attribute("Top")?.Value ?? "0", CultureInfo.InvariantCulture);
+            this.Margin = new Thickness(left, top, 0, 0);
             // A missing Width or Height gives 0, which makes the label invisible and the design
             // border brush empty.
             this.Width = double.Parse(labelData.Attribute("Width")?.Value ?? "0", CultureInfo.InvariantCulture);
@@ -448,7 +448,7 @@ public class DynamicLabel : Label, IConfigControl
         // Sélectionner la langue
         string? contentText = null;
         var dynamicGrid = currentContainer as DynamicGrid;
-        if (dynamicGrid != null && this.Langues != null && dynamicGrid != null)
+        if (dynamicGrid != null && this.Langues != null)
         {
             if (!string.IsNullOrEmpty(dynamicGrid.Langue))
             {
@@ -523,7 +523,7 @@ public class DynamicLabel : Label, IConfigControl
         }
     }
 
-    internal void UpateLangue()
+    internal void UpdateLangue()
     {
         // Refreshing with no arguments shows the plain translation, which replaces any text set
         // earlier through SetContent or formatted arguments.

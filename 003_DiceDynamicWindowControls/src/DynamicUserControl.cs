@@ -107,8 +107,7 @@ namespace Dice.DynamicWindow.Controls
       {
          // Only direct children are searched; nested user controls are not. The first match wins
          // when names are duplicated.
-         IConfigControl config = configControls.FirstOrDefault(f => f is DynamicLabel label && label.Name == name);
-         return (DynamicLabel)config;
+         return (DynamicLabel)configControls.FirstOrDefault(f => f is DynamicLabel label && label.Name == name);
       }
 
       /// <summary>
@@ -118,8 +117,7 @@ namespace Dice.DynamicWindow.Controls
       /// <returns></returns>
       public DynamicButton FindButton(string name)
       {
-         IConfigControl config = configControls.FirstOrDefault(f => f is DynamicButton label && label.Name == name);
-         return (DynamicButton)config;
+         return (DynamicButton)configControls.FirstOrDefault(f => f is DynamicButton button && button.Name == name);
       }
 
       public event EventHandler LoadedConfigData;
@@ -400,18 +398,18 @@ namespace Dice.DynamicWindow.Controls
       /// An empty language does nothing. Otherwise labels are refreshed and the call recurses into
       /// nested user controls.
       /// </summary>
-      internal void UpateLangue(string langue)
+      internal void UpdateLangue(string langue)
       {
          if (!string.IsNullOrEmpty(langue))
          {
             foreach (DynamicLabel d in configControls.Where(w => w is DynamicLabel).Cast<DynamicLabel>())
             {
-               d.UpateLangue();
+               d.UpdateLangue();
             }
 
             foreach (DynamicUserControl uc in configControls.Where(w => w is DynamicUserControl).Cast<DynamicUserControl>())
             {
-               uc.UpateLangue(langue);
+               uc.UpdateLangue(langue);
             }
          }
       }

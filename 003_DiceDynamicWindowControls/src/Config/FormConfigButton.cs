@@ -41,7 +41,7 @@ public class FormConfigButton : Form
     this.bouton = bouton;
   }
 
-  private void FormConfigBouton_Shown(object sender, EventArgs e)
+  private void FormConfigButton_Shown(object sender, EventArgs e)
   {
     Text = $"Configuration du bouton [{bouton.Name}]";
     // Only an opacity of exactly 1 counts as visible, so a faint button at 0.1 opens unchecked.
@@ -325,7 +325,7 @@ public class FormConfigButton : Form
     this.ShowIcon = false;
     this.StartPosition = FormStartPosition.CenterScreen;
     this.Text = "Configuration d'un bouton";
-    this.Shown += new EventHandler(this.FormConfigBouton_Shown);
+    this.Shown += new EventHandler(this.FormConfigButton_Shown);
     this.groupBoxCoord.ResumeLayout(false);
     this.groupBoxCoord.PerformLayout();
     this.numericUpDownLargeur.EndInit();
