@@ -41,7 +41,7 @@ public partial class App : Application
         // configuration kept on disk is loaded, which also starts the sync with the server.
         MainWindow = new WindowAccueil();
         MainWindow.Show();
-        PersoCarteData.Current.RecharcheConfig();
+        PersoCarteData.Current.RechargeConfig();
     }
 
     protected override void OnExit(ExitEventArgs e)

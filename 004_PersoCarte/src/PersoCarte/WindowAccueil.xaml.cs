@@ -32,7 +32,7 @@ public partial class WindowAccueil : CustomWindow
             if (serviceId != _serviceCharge)
             {
                 _serviceCharge = serviceId;
-                PersoCarteData.Current.RecharcheConfig();
+                PersoCarteData.Current.RechargeConfig();
             }
             if (PersoCarteData.Current.Service != null && !_perso.AttenteActive)
             {

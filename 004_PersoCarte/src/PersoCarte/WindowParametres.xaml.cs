@@ -368,7 +368,7 @@ namespace PersoCarte
                         PersoCarteData.Current.EffaceConfig();
 
                     PersoCarteData.Current.MiseAJourGlobal();
-                    PersoCarteData.Current.RecharcheConfig();
+                    PersoCarteData.Current.RechargeConfig();
                 }
                 catch (Exception ex)
                 {

@@ -129,10 +129,10 @@ internal class PersoCarteData : IDisposable
         {
             try
             {
-                string tmp = Path.Combine(App.DataPath, "config");
-                if (Directory.Exists(tmp))
+                string configPath = Path.Combine(App.DataPath, "config");
+                if (Directory.Exists(configPath))
                 {
-                    Directory.Delete(tmp, true);
+                    Directory.Delete(configPath, true);
                 }
                 Informations = null;
             }
@@ -154,7 +154,7 @@ internal class PersoCarteData : IDisposable
     /// <summary>
     /// Recharge la configuration depuis les fichiers xml.
     /// </summary>
-    public void RecharcheConfig()
+    public void RechargeConfig()
     {
         _log.Debug("Begin ReloadXml");
         // If the semaphore is busy for more than 1 s, the reload is skipped and the current
@@ -163,16 +163,16 @@ internal class PersoCarteData : IDisposable
         {
             try
             {
-                string tmp = Path.Combine(App.DataPath, "config");
-                if (File.Exists(Path.Combine(tmp, "Informations.xml")))
+                string configPath = Path.Combine(App.DataPath, "config");
+                if (File.Exists(Path.Combine(configPath, "Informations.xml")))
                 {
-                    using FileStream f = new FileStream(Path.Combine(tmp, "Informations.xml"), FileMode.Open);
+                    using FileStream f = new FileStream(Path.Combine(configPath, "Informations.xml"), FileMode.Open);
                     XmlSerializer x = new XmlSerializer(typeof(Informations));
                     Informations = x.Deserialize(f) as Informations;
                     f.Close();
                     if (Service != null)
                     {
-                        AspectData.Current.Load(Path.Combine(tmp, $"a-{this.Service.AspectId}.xml"));
+                        AspectData.Current.Load(Path.Combine(configPath, $"a-{this.Service.AspectId}.xml"));
                     }
                     else
                     {
@@ -351,7 +351,7 @@ internal class PersoCarteData : IDisposable
 
                     _lastGet = DateTime.Now;
                 }
-                RecharcheConfig();
+                RechargeConfig();
             }
         }
     }
@@ -389,93 +389,89 @@ internal class PersoCarteData : IDisposable
 
     private static void GestionAction(ProductionCarteService serviceTerminaux, Guid termId, ActionTerminal actionTerminal, EtatActionTerminal etatActionTerminal)
     {
-
-            // Only requested actions are handled. Each one runs only if the server accepts the
-            // move to EnCours.
-            if (etatActionTerminal == EtatActionTerminal.Demande)
+        // Only requested actions are handled. Each one runs only if the server accepts the
+        // move to EnCours.
+        if (etatActionTerminal == EtatActionTerminal.Demande)
+        {
+            try
             {
-                try
+                switch (actionTerminal)
                 {
-                    if (etatActionTerminal == EtatActionTerminal.Demande)
-                    {
-                        switch (actionTerminal)
+                    case ActionTerminal.SuppressionLogs:
+                        break;
+                    case ActionTerminal.DemandeLogs:
+                        if (serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.EnCours))
                         {
-                            case ActionTerminal.SuppressionLogs:
-                                break;
-                            case ActionTerminal.DemandeLogs:
-                                if (serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.EnCours))
+                            _log.Information("Demande de logs");
+                            try
+                            {
+                                // FileShare.ReadWrite lets the log file be read while the
+                                // logger still has it open for writing.
+                                using StreamReader sr = new StreamReader(new FileStream(App.LogFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
+                                if (serviceTerminaux.EnvoiTraces(termId, sr.ReadToEnd()))
                                 {
-                                    _log.Information("Demande de logs");
-                                    try
-                                    {
-                                        // FileShare.ReadWrite lets the log file be read while the
-                                        // logger still has it open for writing.
-                                        using StreamReader sr = new StreamReader(new FileStream(Path.Combine(App.DataPath, Path.Combine("logs", AppDomain.CurrentDomain.FriendlyName + ".log")), FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
-                                        if (serviceTerminaux.EnvoiTraces(termId, sr.ReadToEnd()))
-                                        {
-                                            serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.Termine);
-                                        }
-                                    }
-                                    catch (Exception ex)
-                                    {
-                                        _log.Error(ex, "Erreur demande de logs");
-                                        serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.Echec);
-                                    }
-                                }
-                                break;
-                            case ActionTerminal.Reboot:
-                                if (serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.EnCours))
-                                {
-                                    _log.Information("Reboot");
-                                    // Termine is reported before the shutdown command, because the
-                                    // process ends with the machine.
                                     serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.Termine);
-                                    Process.Start("shutdown", "/r /t 0");
                                 }
-                                break;
-                            case ActionTerminal.Arret:
-                                if (serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.EnCours))
-                                {
-                                    _log.Information("Arrêt");
-                                    serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.Termine);
-                                    Process.Start("shutdown", "/s /t 0");
-                                }
-                                break;
-                            case ActionTerminal.MiseAJour:
-                                if (serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.EnCours))
-                                {
-                                    _log.Information("Mise à jour");
-                                    if (InstallUpdateSync())
-                                    {
-                                        serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.Termine);
-                                        // The timer callback runs off the UI thread, so the window
-                                        // is closed and the application restarted through its
-                                        // Dispatcher.
-                                        WindowAccueil.Current?.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, (System.Windows.Threading.DispatcherOperationCallback)delegate
-                                           {
-                                               WindowAccueil.Current.ForceClose();
-                                               System.Windows.Forms.Application.Restart();
-                                               return null;
-                                           }, null);
-                                    }
-                                    else
-                                    {
-                                        _log.Error("Erreur mise à jour");
-                                        serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.Echec);
-                                    }
-                                }
-                                break;
-                            default:
-                                break;
+                            }
+                            catch (Exception ex)
+                            {
+                                _log.Error(ex, "Erreur demande de logs");
+                                serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.Echec);
+                            }
                         }
-                    }
-                }
-                catch (Exception ex)
-                {
-
-                    _log.Error(ex, "GestionAction");
+                        break;
+                    case ActionTerminal.Reboot:
+                        if (serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.EnCours))
+                        {
+                            _log.Information("Reboot");
+                            // Termine is reported before the shutdown command, because the
+                            // process ends with the machine.
+                            serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.Termine);
+                            Process.Start("shutdown", "/r /t 0");
+                        }
+                        break;
+                    case ActionTerminal.Arret:
+                        if (serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.EnCours))
+                        {
+                            _log.Information("Arrêt");
+                            serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.Termine);
+                            Process.Start("shutdown", "/s /t 0");
+                        }
+                        break;
+                    case ActionTerminal.MiseAJour:
+                        if (serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.EnCours))
+                        {
+                            _log.Information("Mise à jour");
+                            if (InstallUpdateSync())
+                            {
+                                serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.Termine);
+                                // The timer callback runs off the UI thread, so the window
+                                // is closed and the application restarted through its
+                                // Dispatcher.
+                                WindowAccueil.Current?.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, (System.Windows.Threading.DispatcherOperationCallback)delegate
+                                   {
+                                       WindowAccueil.Current.ForceClose();
+                                       System.Windows.Forms.Application.Restart();
+                                       return null;
+                                   }, null);
+                            }
+                            else
+                            {
+                                _log.Error("Erreur mise à jour");
+                                serviceTerminaux.MiseAJourAction(termId, actionTerminal, EtatActionTerminal.Echec);
+                            }
+                        }
+                        break;
+                    default:
+                        break;
                 }
             }
+            catch (Exception ex)
+            {
+
+                _log.Error(ex, "GestionAction");
+            }
+        }
     }
 
     public static string GetAdressesIP()
