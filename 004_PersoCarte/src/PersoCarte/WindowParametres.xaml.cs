@@ -546,8 +546,6 @@ namespace PersoCarte
 
                         _ = grid.Dispatcher.Invoke(DispatcherPriority.Normal, new DispatcherOperationCallback(delegate (object a)
                         {
-                            _ = a;
-
                             adresseServeurTextBox.Background = Brushes.LightSalmon;
 
                             return null;
@@ -565,8 +563,6 @@ namespace PersoCarte
 
                 _ = grid.Dispatcher.Invoke(DispatcherPriority.Normal, new DispatcherOperationCallback(delegate (object a)
                 {
-                    _ = a;
-
                     adresseServeurTextBox.Background = Brushes.LightSalmon;
 
                     return null;
@@ -576,8 +572,6 @@ namespace PersoCarte
             {
                 _ = grid.Dispatcher.Invoke(DispatcherPriority.Normal, new DispatcherOperationCallback(delegate (object a)
                 {
-                    _ = a;
-
                     grid.IsEnabled = true;
 
                     return null;

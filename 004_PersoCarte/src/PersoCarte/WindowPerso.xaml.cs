@@ -37,7 +37,7 @@ namespace PersoCarte
 		private readonly Timer _timerSaisieCodeBarre = new Timer() ;
 		private readonly Timer _timerMessageErreurRetraitCarte = new Timer();
 		private bool _suspend = false;
-		private bool _stoping = false;
+		private bool _stopping = false;
 		private bool _closing = false;
 		private readonly Graphics _graphics;
 		private AccesCarte.TypeCarte _typeCarteAFabriquer;
@@ -149,7 +149,7 @@ namespace PersoCarte
 			SetVisibility("MessageNbCarteAPersonnaliser", false);
 			SetVisibility("CarteRecto", false);
 			SetVisibility("CarteVerso", false);
-			Runing();
+			Running();
 			CodeBarre.Focus();
 		}
 
@@ -201,7 +201,7 @@ namespace PersoCarte
 		{
 			// Nothing starts while the window is closing or while a stop has not yet been
 			// acknowledged.
-			if (!_closing && !_stoping)
+			if (!_closing && !_stopping)
 			{
 				_log.Debug("Begin StartAttente");
 				try
@@ -212,7 +212,7 @@ namespace PersoCarte
 						base.MajTextes();
 						AttenteActive = true;
 
-						if (!_stoping)
+						if (!_stopping)
 						{
 							// Only one worker run at a time. A busy worker leaves this call with
 							// no effect beyond the text refresh.
@@ -267,16 +267,16 @@ namespace PersoCarte
 
 			if (_backgroundWorker?.IsBusy==true)
 			{
-				// The DoWork loop tests _stoping, not CancellationPending, so this flag is what
+				// The DoWork loop tests _stopping, not CancellationPending, so this flag is what
 				// ends the loop. CancelAsync only records the request.
-				_stoping = true;
+				_stopping = true;
 				_backgroundWorker.CancelAsync();
 
 				DateTime limit = DateTime.UtcNow.AddMilliseconds(1000);
-				// The wait ends when RunWorkerCompleted clears _stoping, or after about one second
+				// The wait ends when RunWorkerCompleted clears _stopping, or after about one second
 				// (at most 10 sleeps of 100 ms). When the worker itself asks for the stop, the
 				// flag cannot clear before DoWork returns, so the full second elapses.
-				while (_stoping && (limit > DateTime.UtcNow))
+				while (_stopping && (limit > DateTime.UtcNow))
 				{
 					System.Threading.Thread.Sleep(100);
 				}
@@ -335,7 +335,7 @@ namespace PersoCarte
 
 			CardManufacture cardManufacture = null;
 
-			while (!_stoping)
+			while (!_stopping)
 			{
 				if (!_suspend)
 				{
@@ -455,11 +455,11 @@ namespace PersoCarte
 						Suspend();
 					}
 				}
-				if (!_stoping)
+				if (!_stopping)
 				{
 					// Service and informations were captured once before the loop. When the
 					// current service has been replaced, the worker stops through StopAttente, run
-					// on the UI thread since it hides this window, which sets _stoping and so ends
+					// on the UI thread since it hides this window, which sets _stopping and so ends
 					// this loop.
 					if (service != PersoCarteData.Current?.Service)
 					{
@@ -480,17 +480,17 @@ namespace PersoCarte
 		private void BackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
 			_log.Debug("Begin BackgroundWorker_RunWorkerCompleted");
-			if (!_stoping)
+			if (!_stopping)
 			{
-				// DoWork only leaves its loop once _stoping is set, unless something throws
+				// DoWork only leaves its loop once _stopping is set, unless something throws
 				// outside its inner try blocks. In that case waiting is restarted.
 				StartAttente();
 			}
 			else
 			{
-				// This acknowledges the stop request. Clearing _stoping ends the wait in
+				// This acknowledges the stop request. Clearing _stopping ends the wait in
 				// StopAttente and lets StartAttente run again.
-				_stoping = false;
+				_stopping = false;
 			}
 			_log.Debug("End BackgroundWorker_RunWorkerCompleted");
 		}
@@ -523,9 +523,9 @@ namespace PersoCarte
 						throw new Exception("Pas de lecteur défini !");
 					}
 					cardFactory = new SerialNumberCardFactory();
-					PcScCardReader pcScCardReader2 = new PcScCardReader(App.Settings.ReaderName, [new MifareUltraLightPcScCardProvider()]);
-					pcScCardReader2.CardValidator = cardFactory as SerialNumberCardFactory;
-					cardReader = pcScCardReader2;
+					PcScCardReader ultraLightPcScCardReader = new PcScCardReader(App.Settings.ReaderName, [new MifareUltraLightPcScCardProvider()]);
+					ultraLightPcScCardReader.CardValidator = cardFactory as SerialNumberCardFactory;
+					cardReader = ultraLightPcScCardReader;
 					break;
 			}
 
@@ -537,11 +537,10 @@ namespace PersoCarte
 				{
 					throw new Exception("Pas d'imprimante définie !");
 				}
-				result = new NoPrintCardManufacture(cardReader);
-				if (result is NoPrintCardManufacture noPrintCardManufacture)
+				result = new NoPrintCardManufacture(cardReader)
 				{
-					noPrintCardManufacture.WaitCardTimeout = 1000;
-				}
+					WaitCardTimeout = 1000
+				};
 			}
 			else
 			{
@@ -626,7 +625,7 @@ namespace PersoCarte
 						}
 					}
 
-					if ((cardManufacture is NoPrintCardManufacture) && (cardManufacture != null))
+					if (cardManufacture is NoPrintCardManufacture)
 					{
 						if (cardManufacture.CardReader?.CardPresent==true)
 						{
@@ -637,7 +636,7 @@ namespace PersoCarte
 							do
 							{
 								cardManufacture.CardReader.WaitStatusChange(100);
-							} while (!_stoping && cardManufacture.CardReader.CardPresent);
+							} while (!_stopping && cardManufacture.CardReader.CardPresent);
 						}
 					}
 				}
@@ -668,8 +667,8 @@ namespace PersoCarte
 				cardValidator.PublicKeyB = congres.PublicKeyB;
 				// Detach before attaching, because the same factory is reused across passes.
 				// Attaching alone would add one more handler call per pass.
-				cardValidator.OnRecycle -= BrideRoCardFactory_Reclycle;
-				cardValidator.OnRecycle += BrideRoCardFactory_Reclycle;
+				cardValidator.OnRecycle -= BrideRoCardFactory_Recycle;
+				cardValidator.OnRecycle += BrideRoCardFactory_Recycle;
 				cardValidator.Personalize = false;
 				cardValidator.Recycle = true;
 				cardValidator.ClearOnRecycleFailure = true;
@@ -694,7 +693,7 @@ namespace PersoCarte
 			{
 				throw new Exception("Clé mifare absente !");
 			}
-			if ((cardManufacture.CardReader?.CardValidator as BrideRoCardFactory) is BrideRoCardFactory cardValidator)
+			if (cardManufacture.CardReader?.CardValidator is BrideRoCardFactory cardValidator)
 			{
 				cardValidator.KeyA = congres.KeyA;
 				cardValidator.PrivateKeyB = congres.PrivateKeyB;
@@ -917,7 +916,7 @@ namespace PersoCarte
 					if (ok)
 					{
 						// This clears any suspension left by an earlier failed attempt.
-						Runing();
+						Running();
 						if (cardValidator is BrideRoCardFactory brideRoCardFactory)
 						{
 							TypeCarte type = TypeCarte.NonSupporte;
@@ -1043,7 +1042,7 @@ namespace PersoCarte
 		}
 
 		// Event
-		private void BrideRoCardFactory_Reclycle(object sender, CancelEventArgs args)
+		private void BrideRoCardFactory_Recycle(object sender, CancelEventArgs args)
 		{
 			if (sender is BrideRoCardFactory cardValidator)
 			{
@@ -1090,7 +1089,7 @@ namespace PersoCarte
 			SetVisibility("Continue", true);
 		}
 
-		private void Runing()
+		private void Running()
 		{
 			_suspend = false;
 			SetVisibility("Pause", true);
